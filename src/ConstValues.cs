@@ -100,6 +100,10 @@ public enum EPLAYERMODE
     TWOD,
 }
 
+public enum EDRM {
+    NEW,    // no DRM flag: the video is loaded directly
+}
+
 public enum EIOSLOADER {
     APP = 1,      // Iphone->Application
     CAMERA,       // Iphone->Camera

@@ -204,7 +204,7 @@ public class LanguageBundle : MonoBehaviour {
 
 	IEnumerator QueryLogout()
 	{
-		string URL = DataBundle.ValdetixUrl + "/logout?vm_idx=" + DataBundle.UserID;
+		string URL = DataBundle.JvrUrl + "/logout?vm_idx=" + DataBundle.UserID;
 
 		WWW www = new WWW( URL );
 				
@@ -222,7 +222,7 @@ public class LanguageBundle : MonoBehaviour {
 
    IEnumerator QueryEmail()
     {
-        string gURL = DataBundle.ValdetixUrl + "/myinfo?vm_idx=" + DataBundle.UserID;
+        string gURL = DataBundle.JvrUrl + "/myinfo?vm_idx=" + DataBundle.UserID;
         WWW www = new WWW( gURL );
 
         yield return www;

@@ -83,7 +83,7 @@ public class MovieBar : MonoBehaviour {
 					
 						DataBundle.vMd = MovieJSON.MakeKeyMD5();
 					
-						DataBundle.NowJSONURL =	DataBundle.ValdetixUrl+"/buy_list.php?vm_idx="+DataBundle.UserID+
+						DataBundle.NowJSONURL =	DataBundle.JvrUrl+"/buy_list.php?vm_idx="+DataBundle.UserID+
 						
 								"&cate="+MovieJSON.categoryCode[DataBundle.NowOnlieNum]+
 								"&limit="+DataBundle.dataIndex+
@@ -101,7 +101,7 @@ public class MovieBar : MonoBehaviour {
 				else
 				{
 					DataBundle.vMd = MovieJSON.MakeKeyMD5();
-					DataBundle.NowJSONURL = DataBundle.ValdetixUrl+"/buy_filelist.php?"+
+					DataBundle.NowJSONURL = DataBundle.JvrUrl+"/buy_filelist.php?"+
 									"vm_idx="+DataBundle.UserID+
 									"&vv_idx="+DataBundle.ParentVideoIndex+
 									"&limit="+DataBundle.dataIndex+

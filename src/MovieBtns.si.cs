@@ -61,7 +61,7 @@ public class MovieDown : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.tag == "Stick" && MovieJSON.MovieDownloading == EDownloadStatus.NO_DOWN && !DefaultControl.isIMGDefault[2])
+		if(other.gameObject.tag == "Stick" && MovieJSON.MovieDownloading == DownloadStat.Ready && !DefaultControl.isIMGDefault[2])
 		{
 			isLookButton = true;
 			tempColor.a = 1;

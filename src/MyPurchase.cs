@@ -100,7 +100,7 @@ public class MyPurchase : MonoBehaviour {
 				MovieBar.movieNow = 0;
 				DataBundle.vMd = MovieJSON.MakeKeyMD5();
 				DataBundle.dataIndex = 0;
-				DataBundle.NowJSONURL = DataBundle.ValdetixUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=0000&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
+				DataBundle.NowJSONURL = DataBundle.JvrUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=0000&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
 
 				Control.SendMessage( "CallMovies" );
 				

@@ -328,7 +328,7 @@ public class NativeReceive : MonoBehaviour
                 DataBundle.vMd = MovieJSON.MakeKeyMD5();
 
                 DataBundle.dataIndex = 0;
-                DataBundle.NowJSONURL = DataBundle.ValdetixUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=0000&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
+                DataBundle.NowJSONURL = DataBundle.JvrUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=0000&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
                 Control.SendMessage("CallMovies");
 
                 VideoMediaPlayer.instance.SetTextCover(true, GameObject.Find("OnlineVideo").transform);
@@ -393,7 +393,7 @@ public class NativeReceive : MonoBehaviour
         DataBundle.dataIndex = 0;
 
         DataBundle.vMd = MovieJSON.MakeKeyMD5();
-        DataBundle.NowJSONURL = DataBundle.ValdetixUrl + "/buy_filelist.php?vm_idx=" + DataBundle.UserID + "&vv_idx=" + DataBundle.ParentVideoIndex + "&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
+        DataBundle.NowJSONURL = DataBundle.JvrUrl + "/buy_filelist.php?vm_idx=" + DataBundle.UserID + "&vv_idx=" + DataBundle.ParentVideoIndex + "&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
         DataBundle.Where = "NativeReceive-CallSeriesMoveList";
 
         Control.SendMessage("CallMovies");
@@ -553,7 +553,7 @@ public class NativeReceive : MonoBehaviour
     }
     IEnumerator loadVideo(string vv_idx)
     {
-        string url = DataBundle.ValdetixUrl + "/onevideo?vv_idx=" + vv_idx;
+        string url = DataBundle.JvrUrl + "/onevideo?vv_idx=" + vv_idx;
 
         WWW www = new WWW(url);
         yield return www;

@@ -60,7 +60,7 @@ public class OnlineBundle : MonoBehaviour {
 
         DataBundle.vMd = MovieJSON.MakeKeyMD5();
 
-        DataBundle.NowJSONURL = DataBundle.ValdetixUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=" + MovieJSON.categoryCode[DataBundle.NowOnlieNum] + "&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
+        DataBundle.NowJSONURL = DataBundle.JvrUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=" + MovieJSON.categoryCode[DataBundle.NowOnlieNum] + "&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
         DataBundle.Where = this.GetType().Name;
 
         Control.SendMessage( "CallMovies" );

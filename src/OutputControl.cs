@@ -320,9 +320,9 @@ public class OutputControl : MonoBehaviour
     private void MenuOff()
     {
         SetOutputProcess(false);
-        if (DataBundle.m_eScreenMode == EScreen.CINEMA || DataBundle.m_eScreenMode == EScreen.CAMERA)
+        if (DataBundle.m_eScreenMode == EScreen.CINEMA || DataBundle.m_eScreenMode == EScreen.PLANE)
         {
-            if (DataBundle.m_ePlayerMode == EPlayerMode.Gyro)
+            if (DataBundle.m_ePlayerMode == EPLAYERMODE.VR)
             {
                 GvrViewer.Instance.DistortionCorrection = GvrViewer.DistortionCorrectionMethod.Unity;
                 VideoMediaPlayer.instance.ShaderDistortion = false;
@@ -335,7 +335,7 @@ public class OutputControl : MonoBehaviour
         }
         else
         {
-            if (DataBundle.m_ePlayerMode == EPlayerMode.Gyro)
+            if (DataBundle.m_ePlayerMode == EPLAYERMODE.VR)
             {
                 if (DataBundle.isVideoPlay && !VideoMediaPlayer.isunLoading)
                 {
@@ -359,7 +359,7 @@ public class OutputControl : MonoBehaviour
     /// <summary> 當Menu开啟時</summary>
     private void MenuOn()
     {
-        if (DataBundle.m_ePlayerMode == EPlayerMode.Gyro)
+        if (DataBundle.m_ePlayerMode == EPLAYERMODE.VR)
         {
             GvrViewer.Instance.DistortionCorrection = GvrViewer.DistortionCorrectionMethod.Unity;
             VideoMediaPlayer.instance.ShaderDistortion = false;         

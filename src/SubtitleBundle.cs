@@ -1,4 +1,3 @@
-using idv.belvetix.video.app;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

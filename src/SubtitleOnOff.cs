@@ -1,6 +1,4 @@
-using idv.belvetix.video.app;
 using UnityEngine;
-using Ssss;
 
 public class SubtitleOnOff : MonoBehaviour
 {

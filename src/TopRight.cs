@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PBMovie;
-using Google.ProtocolBuffers;
 
 public class TopRight : MonoBehaviour {
 

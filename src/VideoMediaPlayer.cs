@@ -157,7 +157,7 @@ public class VideoMediaPlayer : MonoBehaviour
 
     public bool OriginScreenSize()
     {
-        if (DataBundle.m_eScreenMode != EScreen.FULL)
+        if (DataBundle.m_eScreenMode != EScreen.PLANE)
             return true;
 
         bool bResult = false;
@@ -736,7 +736,7 @@ public class VideoMediaPlayer : MonoBehaviour
             Videos[i].SetActive( bVRMode );
         }
         
-        if (DataBundle.m_eScreenMode == EScreen.FULL || DataBundle.m_eScreenMode == EScreen.CINEMA)
+        if (DataBundle.m_eScreenMode == EScreen.PLANE || DataBundle.m_eScreenMode == EScreen.CINEMA)
         {
             // 2D 영화보기 모드라면, 카메라 전환(Ortho<->FOV) 실시간 처리
             Camera.main.orthographic = !bVRMode;
@@ -761,7 +761,7 @@ public class VideoMediaPlayer : MonoBehaviour
                 DataBundle.bCameraControl = false;
         }
 
-        if (DataBundle.m_eScreenMode == EScreen.FULL || DataBundle.m_eScreenMode == EScreen.CINEMA)
+        if (DataBundle.m_eScreenMode == EScreen.PLANE || DataBundle.m_eScreenMode == EScreen.CINEMA)
         {
             if(bVRMode == false)
                 DataBundle.bResizeVideo = true;
@@ -823,7 +823,7 @@ public class VideoMediaPlayer : MonoBehaviour
         {
             DataBundle.m_ePlayerMode = EPLAYERMODE.VR;
 
-            if (DataBundle.m_eScreenMode == EScreen.FULL || DataBundle.m_eScreenMode == EScreen.CINEMA)
+            if (DataBundle.m_eScreenMode == EScreen.PLANE || DataBundle.m_eScreenMode == EScreen.CINEMA)
             {
                 GvrViewer.Instance.DistortionCorrection = GvrViewer.DistortionCorrectionMethod.Unity;
                 instance.ShaderDistortion = false;
@@ -940,7 +940,7 @@ public class VideoMediaPlayer : MonoBehaviour
             Videos[1].transform.localScale = new Vector3(fScreenRatio * 2.0f, 2.0f, Videos[1].transform.localScale.z);
             
             // 2d 영상 전체화면 인코딩 스케일조정
-            if(DataBundle.m_eScreenMode == EScreen.FULL)
+            if(DataBundle.m_eScreenMode == EScreen.PLANE)
             {
                 VideoMedia.ResizeFor2d(Videos[1]);
             }
@@ -1038,7 +1038,7 @@ public class VideoMediaPlayer : MonoBehaviour
         VideoMedia.m_drm = DataBundle.NowVideoDRM;
 
         // 비승인
-        if (DataBundle.NowVideoDRM == EDRM.NEW)
+        if (DataBundle.NowVideoDRM == (int)EDRM.NEW)
         { VideoMedia.Load(DataBundle.NowVideoURL); }
         // 승인
         else

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ssss;
 
 public class VolumeDown : MonoBehaviour
 {
