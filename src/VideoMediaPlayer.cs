@@ -1201,7 +1201,7 @@ public class VideoMediaPlayer : MonoBehaviour
     private void MediaBuffering()
     {
         float fTemp = VideoMedia.GetCurrentSeekPercent();
-        bufferBar.SendMessage("Buffermove", fTemp);
+        bufferBar.SendMessage("Buffermove", (int)fTemp);
     }
 
     private void MediaVolume(float myVolume)

@@ -62,7 +62,8 @@ public class MediaPlayerCtrl : MonoBehaviour
         UnLoad();
         m_strFileName = strFileName ?? string.Empty;
         string source = m_strFileName;
-        opening = Task.Run(() => Open(source));
+        Engine.BeginOutsideWork();
+        opening = Task.Run(() => { try { return Open(source); } finally { Engine.EndOutsideWork(); } });
     }
 
     static Probe Open(string source)

@@ -63,6 +63,11 @@ namespace UnityEngine
                 Wake(c);
         }
 
+        /// <summary>The scene's root objects, in the order they were made.</summary>
+        public static IEnumerable<GameObject> Roots() => Objects().Where(o => o.transform.parent == null);
+        /// <summary>Raised after each frame, for the host to watch the scene.</summary>
+        public static event Action FrameEnded;
+
         internal static void Register(GameObject go) => objects.Add(go);
         internal static IEnumerable<GameObject> Objects() => objects.Where(o => !o.destroyed).ToList();
         internal static IEnumerable<Component> AllComponents() =>
@@ -219,11 +224,19 @@ namespace UnityEngine
             {
                 if (time >= end) return false;
                 Frame();
-                if (waitingForNetwork) System.Threading.Thread.Sleep(2);
             }
             return true;
         }
-        internal static bool waitingForNetwork;
+
+        static int outsideWork;
+        static bool waitingOutside;
+        /// <summary>
+        /// Work outside the engine (a download, a process) has begun or ended. While any runs, or a
+        /// coroutine waits on such work, each frame also lasts its time in real time, so that
+        /// simulated time does not outrun it.
+        /// </summary>
+        public static void BeginOutsideWork() => System.Threading.Interlocked.Increment(ref outsideWork);
+        public static void EndOutsideWork() => System.Threading.Interlocked.Decrement(ref outsideWork);
 
         public static void Frame()
         {
@@ -251,7 +264,8 @@ namespace UnityEngine
                 invokes.Remove(due);
                 if (!due.owner.destroyed) CallMessage(due.owner, due.method);
             }
-            waitingForNetwork = false;
+            if (outsideWork > 0 || waitingOutside) System.Threading.Thread.Sleep((int)(FrameTime * 1000));
+            waitingOutside = false;
             foreach (var m in Live())
             {
                 if (!Alive(m)) { m.routines.Clear(); continue; }
@@ -259,12 +273,13 @@ namespace UnityEngine
                 {
                     if (!m.routines.Contains(r)) continue;
                     if (!Advance(m, r)) m.routines.Remove(r);
-                    else if (r.waiting != null) waitingForNetwork = true;
+                    else if (r.stack.Peek().GetType().GetCustomAttribute<CompilerGeneratedAttribute>() == null) waitingOutside = true;
                 }
             }
             GUI.BeginFrame();
             foreach (var m in Live()) if (m.started && m.enabled && Alive(m)) CallMessage(m, "OnGUI");
             GUI.EndFrame();
+            FrameEnded?.Invoke();
         }
 
         static List<MonoBehaviour> Live() => AllComponents().OfType<MonoBehaviour>().ToList();

@@ -164,6 +164,7 @@ namespace UnityEngine
 
         async Task Fetch()
         {
+            Engine.BeginOutsideWork();
             try
             {
                 using var response = await client.GetAsync(url).ConfigureAwait(false);
@@ -175,6 +176,10 @@ namespace UnityEngine
             {
                 error = e.InnerException?.Message ?? e.Message;
                 text = string.Empty;
+            }
+            finally
+            {
+                Engine.EndOutsideWork();
             }
         }
 

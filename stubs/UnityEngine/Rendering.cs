@@ -11,10 +11,20 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material shared;
+        Material assigned;
+        bool owned;
         public bool enabled = true;
         public int sortingOrder;
-        public Material material { get => shared ??= new Material(); set => shared = value; }
+        /// <summary>This renderer's own material: the first read copies an assigned (shared) one, as the engine does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!owned) { assigned = assigned == null ? new Material() : new Material(assigned); owned = true; }
+                return assigned;
+            }
+            set { assigned = value; owned = false; }
+        }
     }
 
     public class SpriteRenderer : Renderer
@@ -29,6 +39,13 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Color color = Color.white;
+        public Material() { }
+        public Material(Material source)
+        {
+            color = source.color;
+            foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
+            foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
+        }
         public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : new Vector2(1, 1);
@@ -207,7 +224,7 @@ namespace UnityEngine
             Vector3 o = t.InverseTransformPoint(origin) - center;
             Vector3 d = inv * direction;
             d = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
-            float tmin = 0, tmax = float.MaxValue;
+            float tmin = float.MinValue, tmax = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
                 float half = Math.Abs(size[i]) / 2;
@@ -221,7 +238,9 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, Math.Max(t1, t2));
                 if (tmin > tmax) return false;
             }
-            // The local ray maps point for point onto the world ray, so its parameter is the world distance.
+            // A ray that starts inside the box does not hit it, as in the engine. The local ray maps
+            // point for point onto the world ray, so its parameter is the world distance.
+            if (tmin <= 0) return false;
             distance = tmin;
             return distance <= maxDistance;
         }
