@@ -47,8 +47,8 @@ public sealed class Host
     /// <summary>Makes a small video file with ffmpeg: a test pattern of the given size and length.</summary>
     public static string MakeVideo(string path, int seconds = 3, string size = "320x180")
     {
-        var info = new System.Diagnostics.ProcessStartInfo("ffmpeg") { RedirectStandardError = true };
-        foreach (var a in new[] { "-y", "-v", "error", "-f", "lavfi", "-i", $"testsrc2=size={size}:rate=10", "-t", seconds.ToString(), "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path })
+        var info = new System.Diagnostics.ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardInput = true };
+        foreach (var a in new[] { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", $"testsrc2=size={size}:rate=10", "-t", seconds.ToString(), "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path })
             info.ArgumentList.Add(a);
         using var p = System.Diagnostics.Process.Start(info);
         p.StandardError.ReadToEnd();

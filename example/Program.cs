@@ -31,6 +31,7 @@ public static class Program
         string run = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "vrplayer-run");
         Console.WriteLine($"run folder: {run} (put phone videos in {Path.Combine(run, "videos")})");
         var host = Host.StartAsync(run).GetAwaiter().GetResult();
+        Console.WriteLine($"content server: 127.0.0.1:{Host.Server.Port} (the HTTP proxy setting)");
         Android.NativeInterface.MessageReceived += m => Console.WriteLine($"[phone app receives] \"{m}\"");
         Engine.Logged += line => { if (line.StartsWith("SendMessage")) Console.WriteLine("[no receiver] " + line); else Console.WriteLine("[log] " + line); };
         string shown = null;

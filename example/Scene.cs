@@ -176,7 +176,7 @@ AllObject AllObjectAction Calibration=Calibration
     DialogNoBG
     DialogYes EyeButton
     DialogNo EyeButton
-  MovieEndBox
+  MovieEndBox -inactive
     toList EyeButton
     toReplay EyeButton
   PanelPlayerMain PanelPlayerMain ScrollbarSeek=ScrollbarSeek textCurrent=TextCurrent textDuration=TextDuration m_caption=Caption

@@ -126,6 +126,7 @@ public class MovieJSON : MonoBehaviour
             categoryKR[i] = data[i]["name"];
         }
         catagoryStartIndex = 0;
+        LanguageChange.isCategoryLoad = true;
         OnlineBundle.ResetCatagories();
     }
     #endregion
@@ -209,6 +210,7 @@ public class MovieJSON : MonoBehaviour
     #endregion
 
     #region Phone videos
+    /// <summary>Reads the phone's video files; they are shown when the phone's list is the current one.</summary>
     void LoadMediaMovies()
     {
         StartCoroutine(LoadMediaMoviesRoutine());
@@ -233,8 +235,11 @@ public class MovieJSON : MonoBehaviour
             }
         });
         localFiles = found;
-        DataBundle.dataIndex = 0;
-        CallPageLocal();
+        if (DataBundle.DataType == EDataType.LOCAL)
+        {
+            DataBundle.dataIndex = 0;
+            CallPageLocal();
+        }
     }
 
     static bool IsVideoFile(string path)
@@ -246,7 +251,7 @@ public class MovieJSON : MonoBehaviour
     /// <summary>The play time of a video file, "HH:MM:SS", as the media scanner reads it.</summary>
     static string PlayTime(string path)
     {
-        var info = new System.Diagnostics.ProcessStartInfo("ffprobe") { RedirectStandardOutput = true, RedirectStandardError = true };
+        var info = new System.Diagnostics.ProcessStartInfo("ffprobe") { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true };
         foreach (string arg in new[] { "-v", "error", "-show_entries", "format=duration", "-of", "csv=p=0", path })
             info.ArgumentList.Add(arg);
         double seconds = 0;
@@ -485,7 +490,8 @@ public class MovieJSON : MonoBehaviour
     {
         GameObject movieBar = GameObject.Find("MovieBar");
         movieBar.SendMessage("SetTotalCount", total);
-        movieBar.SendMessage("SetMovieMax", items.Count);
+        // The last first-shown item: MovieAction slides right while MovieBar.movieNow is below it.
+        movieBar.SendMessage("SetMovieMax", items.Count == 0 ? 0 : Math.Max(1, items.Count - listCount + 1));
         Control.SendMessage("ShowObject", "MovieOut");
         if (items.Count == 0)
             LanguageBundle.instance.NoList.GetComponent<TextMesh>().text = nullVideoMessage;

@@ -90,7 +90,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     static (int, string) Run(string program, params string[] args)
     {
-        var info = new ProcessStartInfo(program) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+        var info = new ProcessStartInfo(program) { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true, UseShellExecute = false };
         foreach (var a in args) info.ArgumentList.Add(a);
         using var p = Process.Start(info);
         var stdout = p.StandardOutput.BaseStream;
@@ -191,7 +191,7 @@ public class MediaPlayerCtrl : MonoBehaviour
         if (media == null || media.error.HasValue) return null;
         string path = m_strFileName.StartsWith("file://") ? new Uri(m_strFileName).LocalPath : m_strFileName;
         int w = media.width, h = media.height;
-        var (code, raw) = Run("ffmpeg", "-v", "error", "-ss", (positionMs / 1000f).ToString(CultureInfo.InvariantCulture), "-i", path,
+        var (code, raw) = Run("ffmpeg", "-nostdin", "-v", "error", "-ss", (positionMs / 1000f).ToString(CultureInfo.InvariantCulture), "-i", path,
             "-frames:v", "1", "-f", "rawvideo", "-pix_fmt", "rgba", "-");
         if (code != 0 || raw.Length < w * h * 4) return null;
         var tex = new Texture2D(w, h, TextureFormat.ARGB32, false);

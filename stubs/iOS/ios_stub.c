@@ -86,7 +86,7 @@ static void time_of(int i, char *out, size_t n)
 {
     char cmd[2200];
     double seconds = 0;
-    snprintf(cmd, sizeof cmd, "ffprobe -v error -show_entries format=duration -of csv=p=0 '%s'", videos[i]);
+    snprintf(cmd, sizeof cmd, "ffprobe -v error -show_entries format=duration -of csv=p=0 '%s' </dev/null", videos[i]);
     FILE *p = popen(cmd, "r");
     if (p) {
         if (fscanf(p, "%lf", &seconds) != 1) seconds = 0;

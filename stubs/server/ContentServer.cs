@@ -73,13 +73,15 @@ namespace ContentServer
             if (file["srt"] != null)
                 File.WriteAllText(Path.ChangeExtension(path, ".srt"), (string)file["srt"]);
             if (File.Exists(path)) return;
-            var info = new ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardOutput = true };
-            foreach (var a in new[] { "-y", "-v", "error", "-f", "lavfi", "-i", "testsrc2=size=320x180:rate=10", "-t", ((int)file["seconds"]).ToString(),
-                "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path })
+            string part = path + ".part.mp4";
+            var info = new ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardOutput = true, RedirectStandardInput = true };
+            foreach (var a in new[] { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", "testsrc2=size=320x180:rate=10", "-t", ((int)file["seconds"]).ToString(),
+                "-pix_fmt", "yuv420p", "-c:v", "mpeg4", part })
                 info.ArgumentList.Add(a);
             using var p = Process.Start(info);
             p.StandardError.ReadToEnd();
             p.WaitForExit();
+            if (p.ExitCode == 0) File.Move(part, path);
         }
 
         async Task Handle(HttpContext ctx)
