@@ -162,6 +162,12 @@ AllObject AllObjectAction Calibration=Calibration
       DownCancel MovieDownCancle
       DownPlay MovieDownPlay
   BottomMenu
+    VMenuButton VMenuButton
+    TopRight TopRight LoadingCount=LoadingCount Reset=ResetButton Setting=TopSetting List=TopList mMovieJson=Control mAutoMode=AutoMode
+      ResetButton EyeButton
+      TopSetting EyeButton
+      TopList EyeButton
+      AutoMode EyeButton
   Alertbox
     Text_alert
     AlertBG
@@ -203,98 +209,92 @@ AllObject AllObjectAction Calibration=Calibration
     Setting2d Setting2d
     Text012
     Text013
-  PlayerBundle
-    PlayerOutLine PlayerOutLine
-    PlayerMenu
-    VMenuButton VMenuButton
-    Play VPlay
-    Pause VPause
-    Bar VBar @0,-3,10 *10,0.5,0.1
-    NowBar VNowBar
-    NowPoint
-    BufferBar VBufferBar
-    TotalTime
-    NowTime
-    NowName
-    TargetBundle
-      TargetTime
-      TargetButton VTargetButton
-    TopRight TopRight LoadingCount=LoadingCount Reset=ResetButton Setting=TopSetting List=TopList mMovieJson=Control mAutoMode=AutoMode
-      ResetButton EyeButton
-      TopSetting EyeButton
-      TopList EyeButton
-      AutoMode EyeButton
-    LowQuality SettingQuality QualityNum=0
-    MiddleQuality SettingQuality QualityNum=1
-    HighQuality SettingQuality QualityNum=2
-    HDQuality SettingQuality QualityNum=3
-    QualityFocus
-    MovieQualityText
-    MovieSetText
-    Volume
-    VolumeUp VolumeUp
-    VolumeDown VolumeDown
-    Brightness
-    BrightUp BrightUp
-    BrightDown BrightDown
-    LockScreen LockScreen
-  ScreenBundle
-    ScreenPlane ScreenPlane
-    ScreenCinema ScreenCinema
-    Screen180 Screen180
-    Screen360 Screen360
-    ScreenNormal ScreenNormal
-    ScreenLR ScreenLR
-    ScreenReverseLR ScreenReverseLR
-    ScreenUD ScreenUD
-    ScreenReverseUD ScreenReverseUD
-    ScreenRate0 ScreenRate RateNum=0
-    ScreenRate1 ScreenRate RateNum=1
-    ScreenRate2 ScreenRate RateNum=2
-    ScreenRate3 ScreenRate csScreenRateOriginal RateNum=3
-    RatioFocus
-    ScaleBar ScaleBar @0,2,10 *8,0.5,0.1
-    ScaleNowBar
-    ScaleTarget ScaleTarget
-    ScaleTargetButton
-    ScaleTargetText
-    ScreenScale
-    ScreenModeText
-    ScreenSettingText
-    ScreenRatioText
-    Text020
-    Text021
-    Text022
-    Text023
-    Text024
-    Text025
-    Text026
-  SubtitleBundle SubtitleBundle TextJapan=日本語 TextKorea=한국어 TextChina=中文 TextEnglish=English BoxLanList1=BoxLan1 BoxLanList2=BoxLan2 BoxLanList3=BoxLan3 SelectButton=SelectButton SelectBox=SelectBox captionSizeFocus=CaptionSizeFocus captionSize=SubtitleScale1|SubtitleScale2|SubtitleScale3 EncodeFocus=EncodeFocus EncodeList=Encode0|Encode1|Encode2
-    SubtitleOnOff SubtitleOnOff
-    SubtitleBold SubtitleBold
-    SubtitleScale1 SubtitleScale SubtitleNUM=1 Focus=CaptionSizeFocus
-    SubtitleScale2 SubtitleScale SubtitleNUM=2 Focus=CaptionSizeFocus
-    SubtitleScale3 SubtitleScale SubtitleNUM=3 Focus=CaptionSizeFocus
-    CaptionSizeFocus
-    ExampleBundle
-      SubtitleExample
-    SelectButton EyeButton
-      text
-    SelectBox
-      BoxLan1 EyeButton
+    PlayerBundle
+      PlayerOutLine PlayerOutLine
+      PlayerMenu
+      Play VPlay
+      Pause VPause
+      Bar VBar @0,-3,10 *10,0.5,0.1
+      NowBar VNowBar
+      NowPoint
+      BufferBar VBufferBar
+      TotalTime
+      NowTime
+      NowName
+      TargetBundle
+        TargetTime
+        TargetButton VTargetButton
+      LowQuality SettingQuality QualityNum=0
+      MiddleQuality SettingQuality QualityNum=1
+      HighQuality SettingQuality QualityNum=2
+      HDQuality SettingQuality QualityNum=3
+      QualityFocus
+      MovieQualityText
+      MovieSetText
+      Volume
+      VolumeUp VolumeUp
+      VolumeDown VolumeDown
+      Brightness
+      BrightUp BrightUp
+      BrightDown BrightDown
+      LockScreen LockScreen
+    ScreenBundle
+      ScreenPlane ScreenPlane
+      ScreenCinema ScreenCinema
+      Screen180 Screen180
+      Screen360 Screen360
+      ScreenNormal ScreenNormal
+      ScreenLR ScreenLR
+      ScreenReverseLR ScreenReverseLR
+      ScreenUD ScreenUD
+      ScreenReverseUD ScreenReverseUD
+      ScreenRate0 ScreenRate RateNum=0
+      ScreenRate1 ScreenRate RateNum=1
+      ScreenRate2 ScreenRate RateNum=2
+      ScreenRate3 ScreenRate csScreenRateOriginal RateNum=3
+      RatioFocus
+      ScaleBar ScaleBar @0,2,10 *8,0.5,0.1
+      ScaleNowBar
+      ScaleTarget ScaleTarget
+      ScaleTargetButton
+      ScaleTargetText
+      ScreenScale
+      ScreenModeText
+      ScreenSettingText
+      ScreenRatioText
+      Text020
+      Text021
+      Text022
+      Text023
+      Text024
+      Text025
+      Text026
+    SubtitleBundle SubtitleBundle TextJapan=日本語 TextKorea=한국어 TextChina=中文 TextEnglish=English BoxLanList1=BoxLan1 BoxLanList2=BoxLan2 BoxLanList3=BoxLan3 SelectButton=SelectButton SelectBox=SelectBox captionSizeFocus=CaptionSizeFocus captionSize=SubtitleScale1|SubtitleScale2|SubtitleScale3 EncodeFocus=EncodeFocus EncodeList=Encode0|Encode1|Encode2
+      SubtitleOnOff SubtitleOnOff
+      SubtitleBold SubtitleBold
+      SubtitleScale1 SubtitleScale SubtitleNUM=1 Focus=CaptionSizeFocus
+      SubtitleScale2 SubtitleScale SubtitleNUM=2 Focus=CaptionSizeFocus
+      SubtitleScale3 SubtitleScale SubtitleNUM=3 Focus=CaptionSizeFocus
+      CaptionSizeFocus
+      ExampleBundle
+        SubtitleExample
+      SelectButton EyeButton
         text
-      BoxLan2 EyeButton
-        text
-      BoxLan3 EyeButton
-        text
-    EncodeFocus
-    Encode0 EyeButton
-    Encode1 EyeButton
-    Encode2 EyeButton
-    captionSetText
-    CaptionSize
-    Text028
-    SubtitleText
+      SelectBox
+        BoxLan1 EyeButton
+          text
+        BoxLan2 EyeButton
+          text
+        BoxLan3 EyeButton
+          text
+      EncodeFocus
+      Encode0 EyeButton
+      Encode1 EyeButton
+      Encode2 EyeButton
+      captionSetText
+      CaptionSize
+      Text028
+      SubtitleText
 ";
 
     /// <summary>Builds and loads the scene: every object exists before the first Awake.</summary>

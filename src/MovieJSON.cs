@@ -470,6 +470,7 @@ public class MovieJSON : MonoBehaviour
         if (MovieDownloading != DownloadStat.Done)
             return;
         EndDownload();
+        DataBundle.NowVideoDRM = downloadItem.isDRM;
         PlayItem(downloadItem);
     }
     #endregion
