@@ -37,6 +37,7 @@ public static class Driver
     /// <summary>The gaze turns to the object and enters its trigger; it stays in the triggers of the object's parents.</summary>
     public static void Look(string name)
     {
+        Engine.Frame(); // the gaze takes a frame to move; what just appeared has started by then
         var target = Find(name);
         foreach (var go in entered.ToList())
         {
@@ -45,6 +46,14 @@ public static class Driver
             Engine.TriggerExit(go, Find("Stick"));
         }
         Find("Head").transform.LookAt(target.transform.position);
+        Engine.TriggerEnter(target, Find("Stick"));
+        entered.Add(target);
+    }
+
+    /// <summary>The gaze stick is in one more trigger, overlapping those it is in already.</summary>
+    public static void Also(string name)
+    {
+        var target = Find(name);
         Engine.TriggerEnter(target, Find("Stick"));
         entered.Add(target);
     }

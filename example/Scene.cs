@@ -3,7 +3,7 @@
  * under their parents, each with its scripts and the components those read, and the inspector fields
  * wired. Each line of the layout below is one object, its depth given by indentation:
  *   Name  Component ...  field=Object  list=A|B|C  number=12  @x,y,z  *sx,sy,sz  #Tag  -inactive
- * Every object has a SpriteRenderer and a TextMesh; one whose scripts take the gaze has a trigger
+ * Every object has a SpriteRenderer and a TextMesh; one whose scripts hear the gaze has a trigger
  * BoxCollider. A field left unnamed takes the object of its own name, nearest its owner first.
  */
 using System;
@@ -214,7 +214,7 @@ AllObject AllObjectAction Calibration=Calibration
       PlayerMenu
       Play VPlay
       Pause VPause
-      Bar VBar @0,-3,10 *10,0.5,0.1
+      Bar VBar @0,-3,8 *10,0.5,0.1
       NowBar VNowBar
       NowPoint
       BufferBar VBufferBar
@@ -223,7 +223,7 @@ AllObject AllObjectAction Calibration=Calibration
       NowName
       TargetBundle
         TargetTime
-        TargetButton VTargetButton
+        TargetButton VTargetButton *0.2,0.6,0.02
       LowQuality SettingQuality QualityNum=0
       MiddleQuality SettingQuality QualityNum=1
       HighQuality SettingQuality QualityNum=2
@@ -253,7 +253,7 @@ AllObject AllObjectAction Calibration=Calibration
       ScreenRate2 ScreenRate RateNum=2
       ScreenRate3 ScreenRate csScreenRateOriginal RateNum=3
       RatioFocus
-      ScaleBar ScaleBar @0,2,10 *8,0.5,0.1
+      ScaleBar ScaleBar @0,2,8 *8,0.5,0.1
       ScaleNowBar
       ScaleTarget ScaleTarget
       ScaleTargetButton
@@ -329,7 +329,7 @@ AllObject AllObjectAction Calibration=Calibration
                 else if (part.Contains('=')) settings.Add((go, part.Substring(0, part.IndexOf('=')), part.Substring(part.IndexOf('=') + 1)));
                 else go.AddComponent(types[part]);
             }
-            if (go.GetComponent<Collider>() == null && go.GetComponents().Any(c => Methods(c.GetType()).Contains("OnTriggerEnter")))
+            if (go.GetComponent<Collider>() == null && go.GetComponents().Any(c => Methods(c.GetType()).Overlaps(new[] { "OnTriggerEnter", "OnTriggerExit" })))
                 go.AddComponent<BoxCollider>();
         }
         var closeTexture = new Texture2D(64, 32);
