@@ -35,7 +35,7 @@ public class OnlineSerieseBundle : MonoBehaviour
 
         if (DataBundle.DataType == EDataType.ONLINE)
         {
-            string cate = DataBundle.NowMyNum == EMypage.Purchase || MovieJSON.categoryCode.Length == 0 ? "0000" : MovieJSON.categoryCode[DataBundle.NowOnlieNum];
+            string cate = MovieJSON.categoryCode[DataBundle.NowOnlieNum];
             DataBundle.vMd = MovieJSON.MakeKeyMD5();
             DataBundle.NowJSONURL = DataBundle.JvrUrl + "/buy_list.php?vm_idx=" + DataBundle.UserID + "&cate=" + cate + "&limit=" + DataBundle.dataIndex + "&offset=" + DataBundle.count + "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
             Control.SendMessage("CallMovies");
