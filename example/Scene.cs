@@ -26,7 +26,7 @@ CenterBTN CenterBTN
 GvrViewerMain GvrViewer
   Head GvrHead Camera #MainCamera
     Stick BoxCollider csStickState #Stick @0,0,20
-    Point
+    Point BoxCollider #Cursor
 ResetTarget
 AllObject2
 Calibration CalibrateDrift panelSensor=PanelSensor head=Head Objects=AllObject Objects2=AllObject2
@@ -48,6 +48,7 @@ AllObject AllObjectAction Calibration=Calibration
     LoadingNumber
     LoadingCountImage
   LookList LookList
+  Logo LookAtObjective Objective=Head @3,2,10
   LockPage
     LockOutline LockOutline
     LockButton LockButton
@@ -107,6 +108,11 @@ AllObject AllObjectAction Calibration=Calibration
         Uploader3
         drmico
     MovieOutBundle
+      MovieKeepButton MovieKeep
+      MovieLikeButton MovieLike
+      MoviePlayButton MoviePlay
+      MovieDownButton MovieDown
+      DummyButton DummyButton
       MovieBar MovieBar Control=Control
         MovieBarText
         Cright EyeButton

@@ -32,7 +32,8 @@ public abstract class PlayerTest
         VideoPlugin.MenuID = menu;
         Driver.Send("NativeVRIn", "user1;User;Y,KR,2,,");
         Engine.Step(0.5f);
-        Driver.Click("PanelSensor", "onSkipClick");
+        if (Driver.Find("PanelSensor").activeInHierarchy)
+            Driver.Click("PanelSensor", "onSkipClick");
         Driver.Gaze("LockButton");
     }
 
