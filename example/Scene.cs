@@ -261,7 +261,7 @@ AllObject AllObjectAction Calibration=Calibration
       RatioFocus
       ScaleBar ScaleBar @0,2,8 *8,0.5,0.1
       ScaleNowBar
-      ScaleTarget ScaleTarget
+      ScaleTarget ScaleTarget *0.3,0.3,0.02
       ScaleTargetButton
       ScaleTargetText
       ScreenScale

@@ -923,6 +923,7 @@ public class VideoMediaPlayer : MonoBehaviour
                 isunLoading = false;
                 HideLoading();
                 VideoRePostion();
+                OriginScreenSize();
             }
             else
             {
