@@ -111,13 +111,16 @@ public class ListTests : PlayerTest
     [Fact]
     public void DeletingAPurchaseRemovesItFromTheList()
     {
-        OpenPurchases("Catagory4");
-        Assert.Equal("야경", BoxName(3));
-        Driver.Look("MovieListBox3");
-        Driver.Gaze("Del3");
+        OpenPurchases();
+        Driver.Gaze("CatRight");
+        Driver.Gaze("Catagory2");
+        Assert.True(Until(() => BoxName(1) == "유료 영화"));
+        Driver.Look("MovieListBox1");
+        Driver.Gaze("Del1");
         Driver.Gaze("DialogYes");
-        Assert.True(Until(() => !Box(3).gameObject.activeInHierarchy));
-        Assert.Equal(new[] { "바다 여행 360", "산책" }, new[] { 1, 2 }.Select(BoxName));
+        Assert.True(Until(() => !Box(1).gameObject.activeInHierarchy));
+        Assert.Equal("재생할 영상이 없습니다.", Driver.Text("NoList"));
+        Assert.True(Driver.Find("NoList").activeInHierarchy);
     }
 
     [Fact]
