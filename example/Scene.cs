@@ -160,7 +160,7 @@ AllObject AllObjectAction Calibration=Calibration
       TextSetting
       NoList
     PublicBundle
-      PhoneVideo PublicPhone
+      PhoneVideo EyeButton PublicPhone
       Downloaded CategoryDown
       OnlineVideo MyPurchase
     DownBundle

@@ -1,56 +1,19 @@
 /*
- * Phone-videos tab. After 0.6 s of stick gaze it switches the list to the phone's video files, as
- * the phone app's default menu does: the series bar and category paging reset, the Phone and Movie
- * panels shown, the tab covered and the files loaded.
+ * Phone-videos tab, a gaze button (its EyeButton) while another list is shown. OnClick switches the
+ * list to the phone's video files as the phone app's default menu does: the series bar and category
+ * paging reset, the Phone and Movie panels shown, the tab covered and the files loaded.
  */
 using UnityEngine;
 
 public class PublicPhone : MonoBehaviour {
 
-	bool isLookButton;
-	float lookTime, limitTime;
-	float cosXVal;
-
-	Color tempColor;
-
 	GameObject Control;
 
 	void Start () {
-		isLookButton = false;
-		lookTime = 0;
-		limitTime = 0.6f;
-		tempColor = Color.white;
-
 		Control = GameObject.Find ("Control");
-	}
-
-	void FixedUpdate () {
-		if ( isLookButton == true ){
-			lookTime += Time.fixedDeltaTime;
-
-			cosXVal = lookTime / limitTime;
-			if( cosXVal < 0.5f){
-				tempColor.a = ( 1 - Mathf.Cos( cosXVal * Mathf.PI * 4) )/ 2;
-			} else if( cosXVal < 0.75f ){
-				tempColor.a = ( 1 - Mathf.Cos( ( cosXVal - 0.5f ) * Mathf.PI * 8 ) )/ 2;
-			}  else if( cosXVal < 1.0f ){
-				tempColor.a = ( 1 - Mathf.Cos( ( cosXVal - 0.75f ) * Mathf.PI * 16 ) )/ 2;
-			}
-
-			if ( lookTime >= limitTime ){
-				GameObject.Find("soundclick").GetComponent<AudioSource>().Play();
-				lookTime = 0;
-				isLookButton = false;
-				tempColor = DataBundle.focusColor;
-				OnClick();
-			}
-
-			if ( tempColor.a > 0.5f ){
-				GetComponent<Renderer>().enabled = true;
-			}else{
-				GetComponent<Renderer>().enabled = false;
-			}
-		}
+		EyeButton button = GetComponent<EyeButton>();
+		button.SetDelegate(OnClick);
+		button.SetTriggerEnable(() => DataBundle.NowMain != EMain.PhoneVideo);
 	}
 
 	public void OnClick()
@@ -83,24 +46,5 @@ public class PublicPhone : MonoBehaviour {
 
 		Control.SendMessage("LoadMediaMovies");
 		VideoMediaPlayer.instance.SetTopFocus(true, GameObject.Find("PhoneVideoAndroid").transform);
-	}
-
-	void OnTriggerEnter(Collider other) {
-		if( other.gameObject.tag == "Stick" && DataBundle.NowMain != EMain.PhoneVideo)
-		{
-			isLookButton = true;
-			tempColor = Color.white;
-			GetComponent<Renderer>().enabled = true;
-		}
-	}
-
-	void OnTriggerExit(Collider other) {
-		if(other.gameObject.tag == "Stick")
-		{
-			lookTime = 0;
-			isLookButton = false;
-			tempColor.a = 1;
-			GetComponent<Renderer>().enabled = true;
-		}
 	}
 }

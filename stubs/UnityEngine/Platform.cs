@@ -187,6 +187,7 @@ namespace UnityEngine
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }
 
+    /// <summary>What the engine throws off a device, or for a Java member that is not there.</summary>
     public class AndroidJavaException : Exception
     {
         public AndroidJavaException(string message) : base(message) { }

@@ -66,7 +66,7 @@ namespace UnityEngine
         public static void SetGlobalInt(string name, int value) => GlobalInts[name] = value;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
@@ -106,7 +106,7 @@ namespace UnityEngine
             int x0 = (int)MathF.Floor(fx), y0 = (int)MathF.Floor(fy);
             float tx = fx - x0, ty = fy - y0;
             Color At(int x, int y) => pixels[(((y % height) + height) % height) * width + (((x % width) + width) % width)];
-            Color Mix(Color a, Color b, float t) => a * (1 - t) + b * t;
+            Color Mix(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
             return Mix(Mix(At(x0, y0), At(x0 + 1, y0), tx), Mix(At(x0, y0 + 1), At(x0 + 1, y0 + 1), tx), ty);
         }
         /// <summary>Changes the size; the content is undefined afterwards, as in the engine (here: cleared).</summary>
