@@ -51,7 +51,8 @@ public abstract class PlayerTest
     protected static void ListShown()
     {
         Assert.True(Until(() => BoxName(1).Length > 0));
-        Engine.Step(1.5f);
+        Engine.Step(0.1f);
+        Assert.True(Until(() => !Engine.OutsideWorkPending));
     }
 
     /// <summary>Rests the gaze on a list box and then on its play button.</summary>

@@ -235,6 +235,8 @@ namespace UnityEngine
         /// coroutine waits on such work, each frame also lasts its time in real time, so that
         /// simulated time does not outrun it.
         /// </summary>
+        /// <summary>Whether outside work runs or a coroutine waits on it.</summary>
+        public static bool OutsideWorkPending => outsideWork > 0 || waitingOutside;
         public static void BeginOutsideWork() => System.Threading.Interlocked.Increment(ref outsideWork);
         public static void EndOutsideWork() => System.Threading.Interlocked.Decrement(ref outsideWork);
 
