@@ -101,6 +101,24 @@ public class MovieJSON : MonoBehaviour
         return "&device_id=" + DataBundle.uniqueDeviceID + "&vMd=" + DataBundle.vMd + "&vSt=" + DataBundle.vSt + "&vrAgent=" + DataBundle.UserAgent;
     }
 
+    /// <summary>The server's JSON answer, or null when the request failed.</summary>
+    static JSONNode Answer(WWW www)
+    {
+        return www.error == null ? JSON.Parse(www.text) : null;
+    }
+
+    /// <summary>Shows the server's message, or the network alert when there was no answer.</summary>
+    static void AlertFailure(JSONNode json)
+    {
+        VideoMediaPlayer.instance.SetAlertPopup(true, json == null ? LanguageChange.instance.LookupByIndex("159") : (string)json["msg"]);
+    }
+
+    /// <summary>Asks the server for one file of a content: its URL, titles and screen options.</summary>
+    WWW OneVideo(int vv_idx, int vf_idx)
+    {
+        return new WWW(DataBundle.JvrUrl + "/onevideo?vv_idx=" + vv_idx + "&vf_idx=" + vf_idx + "&vm_idx=" + DataBundle.UserID + Query());
+    }
+
     #region Categories
     void LoadCategory()
     {
@@ -111,10 +129,8 @@ public class MovieJSON : MonoBehaviour
     {
         WWW www = new WWW(DataBundle.JvrUrl + "/category.php?vm_idx=" + DataBundle.UserID + Query());
         yield return www;
-        if (www.error != null)
-            yield break;
-        JSONNode json = JSON.Parse(www.text);
-        if ((string)json["code"] != "0")
+        JSONNode json = Answer(www);
+        if (json == null || (string)json["code"] != "0")
             yield break;
         JSONNode data = json["data"];
         catagoryCount = data.Count;
@@ -150,7 +166,7 @@ public class MovieJSON : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         isOnlineIMGLoading = false;
-        JSONNode json = www.error == null ? JSON.Parse(www.text) : null;
+        JSONNode json = Answer(www);
         if (json == null || (string)json["code"] != "0")
         {
             VideoMediaPlayer.instance.SetAlertPopup(true, LanguageChange.instance.LookupByIndex("159"));
@@ -199,10 +215,10 @@ public class MovieJSON : MonoBehaviour
     {
         WWW www = new WWW(DataBundle.JvrUrl + "/buy_delete.php?vm_idx=" + DataBundle.UserID + "&vv_idx=" + vv_idx + Query());
         yield return www;
-        JSONNode json = www.error == null ? JSON.Parse(www.text) : null;
+        JSONNode json = Answer(www);
         if (json == null || (string)json["code"] != "0")
         {
-            VideoMediaPlayer.instance.SetAlertPopup(true, json == null ? LanguageChange.instance.LookupByIndex("159") : (string)json["msg"]);
+            AlertFailure(json);
             yield break;
         }
         CallMovies();
@@ -373,13 +389,13 @@ public class MovieJSON : MonoBehaviour
 
     IEnumerator DownloadRoutine(ListItem item)
     {
-        WWW www = new WWW(DataBundle.JvrUrl + "/onevideo?vv_idx=" + item.vv_idx + "&vf_idx=" + item.vf_idx + "&vm_idx=" + DataBundle.UserID + Query());
+        WWW www = OneVideo(item.vv_idx, item.vf_idx);
         yield return www;
-        JSONNode json = www.error == null ? JSON.Parse(www.text) : null;
+        JSONNode json = Answer(www);
         if (json == null || (string)json["code"] != "0")
         {
             EndDownload();
-            VideoMediaPlayer.instance.SetAlertPopup(true, json == null ? LanguageChange.instance.LookupByIndex("159") : (string)json["msg"]);
+            AlertFailure(json);
             yield break;
         }
         JSONNode d = json["data"][0];
@@ -573,9 +589,9 @@ public class MovieJSON : MonoBehaviour
 
     IEnumerator CheckContentRoutine(int index, int vv_idx, int vf_idx, DelegateCallback onOk, DelegateCallback onFail)
     {
-        WWW www = new WWW(DataBundle.JvrUrl + "/onevideo?vv_idx=" + vv_idx + "&vf_idx=" + vf_idx + "&vm_idx=" + DataBundle.UserID + Query());
+        WWW www = OneVideo(vv_idx, vf_idx);
         yield return www;
-        JSONNode json = www.error == null ? JSON.Parse(www.text) : null;
+        JSONNode json = Answer(www);
         string code = json == null ? null : (string)json["code"];
         if (code == "0")
         {
@@ -592,7 +608,7 @@ public class MovieJSON : MonoBehaviour
         if (code == "2" && index > 0 && boxIndex >= 0 && boxIndex < ListBoxes.Length)
             ListBoxes[boxIndex].gameObject.SendMessage("OnClickBuyPlay");
         else
-            VideoMediaPlayer.instance.SetAlertPopup(true, json == null ? LanguageChange.instance.LookupByIndex("159") : (string)json["msg"]);
+            AlertFailure(json);
         if (onFail != null)
             onFail();
     }
