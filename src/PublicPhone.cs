@@ -1,7 +1,7 @@
 /*
- * Phone-videos tab, a gaze button (its EyeButton) while another list is shown. OnClick switches the
- * list to the phone's video files as the phone app's default menu does: the series bar and category
- * paging reset, the Phone and Movie panels shown, the tab covered and the files loaded.
+ * Phone-videos tab, a gaze button (its EyeButton) while another list is shown. OnClick stops an
+ * online load, resets the series bar and category paging, and opens the phone's videos through
+ * NativeReceive.SetMenu, as the phone app's default menu does.
  */
 using UnityEngine;
 
@@ -25,26 +25,9 @@ public class PublicPhone : MonoBehaviour {
 		OnlineBundle.instance.SerieseBundle.SetOnlineSeries(false, null);
 		MovieJSON.catagoryStartIndex = 0;
 		OnlineBundle.ResetCatagories();
-		VideoMediaPlayer.instance.SetTextCover(true, transform);
 
-		Control.SendMessage("CallReset");
-		Control.SendMessage("ShowObject", "Main");
-		Control.SendMessage("HideObject", "Online");
-		Control.SendMessage("HideObject", "My");
-		Control.SendMessage("HideObject", "Language");
-		Control.SendMessage("ShowObject", "Phone");
-		Control.SendMessage("ShowObject", "Movie");
-
-		DataBundle.UnityIntent = EStart.Menu;
-		DataBundle.NowMain = EMain.PhoneVideo;
-		DataBundle.NowOnlieNum = 0;
-		DataBundle.NowMyNum = EMypage.None;
-		DataBundle.NowPhoneNum = EMyPhone.AndroidLocal;
-		DataBundle.DataType = EDataType.LOCAL;
-		MovieBar.movieNow = 0;
-		DataBundle.dataIndex = 0;
-
-		Control.SendMessage("LoadMediaMovies");
-		VideoMediaPlayer.instance.SetTopFocus(true, GameObject.Find("PhoneVideoAndroid").transform);
+		// The phone's videos are now the chosen menu; SetMenu opens them for any other menu number.
+		DataBundle.MenuID = 0;
+		Control.SendMessage("SetMenu");
 	}
 }
