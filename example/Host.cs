@@ -44,11 +44,17 @@ public sealed class Host
         return host;
     }
 
-    /// <summary>Makes a small video file with ffmpeg: a test pattern of the given size and length.</summary>
-    public static string MakeVideo(string path, int seconds = 3, string size = "320x180")
+    /// <summary>
+    /// Makes a small video file with ffmpeg: a test pattern of the given size and length, or another
+    /// generated source, through a filter when one is given.
+    /// </summary>
+    public static string MakeVideo(string path, int seconds = 3, string size = "320x180", string filter = null, string source = null)
     {
         var info = new System.Diagnostics.ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardInput = true };
-        foreach (var a in new[] { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", $"testsrc2=size={size}:rate=10", "-t", seconds.ToString(), "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path })
+        var args = new System.Collections.Generic.List<string> { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", source ?? $"testsrc2=size={size}:rate=10", "-t", seconds.ToString() };
+        if (filter != null) args.AddRange(new[] { "-vf", filter });
+        args.AddRange(new[] { "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path });
+        foreach (var a in args)
             info.ArgumentList.Add(a);
         using var p = System.Diagnostics.Process.Start(info);
         p.StandardError.ReadToEnd();

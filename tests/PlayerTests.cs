@@ -200,12 +200,7 @@ public class PlayerTests : PlayerTest
     [Fact]
     public void AutoVRReadsTheFrameAndPicksTheLayout()
     {
-        string path = Path.Combine(host.VideoFolder, "sbs.mp4");
-        var info = new System.Diagnostics.ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardInput = true };
-        foreach (var a in new[] { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", "testsrc2=size=320x360:rate=10", "-t", "20",
-            "-vf", "split[a][b];[a][b]hstack", "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path })
-            info.ArgumentList.Add(a);
-        System.Diagnostics.Process.Start(info).WaitForExit();
+        Video("sbs.mp4", 20, "320x360", "split[a][b];[a][b]hstack");
         Unlock();
         ListShown();
         PlayBox(1);

@@ -135,13 +135,8 @@ public class RuleTests : PlayerTest
     [InlineData("plain", "Normal", "Plane")]
     public void AutoVRTellsTheLayoutFromTheFrame(string layout, string output, string mesh)
     {
-        string path = Path.Combine(host.VideoFolder, "frame.mp4");
-        var info = new System.Diagnostics.ProcessStartInfo("ffmpeg") { RedirectStandardError = true, RedirectStandardInput = true };
-        foreach (var a in new[] { "-nostdin", "-y", "-v", "error", "-f", "lavfi", "-i", "nullsrc=size=320x176:rate=1,geq=random(1)*255:128:128", "-t", "20" }
-            .Concat(layout == "plain" ? new string[0] : new[] { "-vf", "split[a][b];[a][b]" + layout })
-            .Concat(new[] { "-pix_fmt", "yuv420p", "-c:v", "mpeg4", path }))
-            info.ArgumentList.Add(a);
-        System.Diagnostics.Process.Start(info).WaitForExit();
+        Video("frame.mp4", 20, filter: layout == "plain" ? null : "split[a][b];[a][b]" + layout,
+            source: "nullsrc=size=320x176:rate=1,geq=random(1)*255:128:128");
         Unlock();
         ListShown();
         PlayBox(1);

@@ -39,8 +39,8 @@ public abstract class PlayerTest
 
     protected static bool Until(Func<bool> condition, float seconds = 15f) => Engine.StepUntil(condition, seconds);
 
-    protected string Video(string name, int seconds = 20, string size = "320x180") =>
-        Host.MakeVideo(Path.Combine(host.VideoFolder, name), seconds, size);
+    protected string Video(string name, int seconds = 20, string size = "320x180", string filter = null, string source = null) =>
+        Host.MakeVideo(Path.Combine(host.VideoFolder, name), seconds, size, filter, source);
 
     protected static MovieListBox Box(int n) => Driver.Find("MovieListBox" + n).GetComponent<MovieListBox>();
     protected static string BoxName(int n) => Driver.Text("Name" + n);
