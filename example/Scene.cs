@@ -73,7 +73,7 @@ AllObject AllObjectAction Calibration=Calibration
   MainPage
     TextCover
     TopFocus
-    LanguageSetting
+    LanguageSetting EyeButton LanguageSettingTab
     MovieBundle
       MovieLeft MovieLeft
       MovieRight MovieRight
