@@ -134,6 +134,7 @@ public class LanguageBundle : MonoBehaviour {
     {
         // 캘리브레이션으로 가기..
         Control.SendMessage("HideAll");
+        Control.SendMessage("ShowObject", "BG");
         Control.SendMessage("ShowObject", "Lock");
         DataBundle.LockType = "VR";
         DataBundle.calibrationMode = 0;
