@@ -18,11 +18,13 @@ public static class Driver
         GameObject.Find(name) ?? Engine.Roots().Select(r => Scene.Named(r, name)).FirstOrDefault(g => g != null)
         ?? throw new ArgumentException($"no object named {name}");
 
-    /// <summary>The phone app sends a message, with its data or none, to the Control object.</summary>
+    /// <summary>The phone app sends a message, with its data or none, to the Control object or to the object named before a dot (LanguageBundle.QueryEmail).</summary>
     public static void Send(string message, string data = null)
     {
-        var control = GameObject.Find("Control");
-        if (data == null) control.SendMessage(message); else control.SendMessage(message, data);
+        int dot = message.IndexOf('.');
+        var target = dot < 0 ? GameObject.Find("Control") : Find(message.Substring(0, dot));
+        message = message.Substring(dot + 1);
+        if (data == null) target.SendMessage(message); else target.SendMessage(message, data);
         Engine.Step(0.1f);
     }
 

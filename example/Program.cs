@@ -13,6 +13,7 @@ public static class Program
 {
     const string Help = @"commands:
   send <Message> [data]     the phone app sends a message to Control, e.g. send NativeVRIn user1;User;Y,KR,2,,gyro
+  send <Object.Message>     the phone app sends a message to another object, e.g. send LanguageBundle.QueryEmail
   gaze <Object> [seconds]   the gaze rests on an object (1 s unless given), then leaves it
   look <Object> | leave     the gaze enters an object and stays | leaves it
   wait <seconds>            time passes
