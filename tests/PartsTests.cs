@@ -16,9 +16,10 @@ public class PartsTests : PlayerTest
     {
         Unlock();
         PlayerPrefs.SetInt("calibration", 1);
-        Driver.Send("ShowObject", "Language");
-        LanguageBundle.instance.init();
-        LanguageBundle.instance.show();
+        Driver.Gaze("LanguageSetting");
+        Assert.True(Driver.Shown("LanguageBundle") && Driver.Shown("CalibrationSetButton"));
+        Assert.False(Driver.Shown("PhoneBundle") || Driver.Shown("MovieBundle"));
+        Assert.Equal("User", Driver.Text("TextID"));
         Driver.Gaze("LogButton");
         Assert.Equal(("0", "LOGOUT"), (DataBundle.UserID, NativeInterface.Received.Last()));
         Driver.Gaze("LogButton");
@@ -27,17 +28,19 @@ public class PartsTests : PlayerTest
         Assert.Equal("LOGIN", NativeInterface.Received.Last());
 
         Unlock();
-        Driver.Send("ShowObject", "Language");
-        LanguageBundle.instance.show();
+        Driver.Gaze("LanguageSetting");
+        Driver.Gaze("Downloaded");
+        Assert.False(Driver.Shown("LanguageBundle"));
+        Driver.Gaze("LanguageSetting");
         Driver.Gaze("CalibrationSetButton");
         Assert.Equal("흔들림 보정이 꺼졌습니다.", AlertText);
         Assert.Equal("ON", Driver.Text("TextSetCali"));
         Driver.Gaze("CalibrationButton");
         Driver.Gaze("DialogYes");
-        Assert.True(Driver.Shown("LockPage"));
+        Assert.True(Driver.Shown("LockPage") && Driver.Shown("BG"));
         Assert.True(Driver.Find("PanelSensor").activeInHierarchy);
 
-        Driver.Find("LanguageBundle").SendMessage("QueryEmail");
+        Driver.Send("LanguageBundle.QueryEmail");
         Assert.True(Until(() => Driver.Find("TextID").GetComponent<TextMesh>().text == "user1@example.com"));
     }
 
