@@ -70,6 +70,7 @@ AllObject AllObjectAction Calibration=Calibration
   VideoSphere
     VideoSphereL
     VideoSphereR
+  SubtitleText @0,-3,9
   MainPage
     TextCover
     TopFocus
@@ -300,7 +301,6 @@ AllObject AllObjectAction Calibration=Calibration
       captionSetText
       CaptionSize
       Text028
-      SubtitleText
 ";
 
     /// <summary>Builds and loads the scene: every object exists before the first Awake.</summary>
