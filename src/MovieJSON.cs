@@ -637,6 +637,7 @@ public class MovieJSON : MonoBehaviour
             VideoMediaPlayer.instance.Videos[i].transform.localPosition = new Vector3(0.0f, 50.0f, 0.0f);
         }
         DialogueManager.isSubtitleExist = false;
+        GameObject.Find("SettingSubtitle").SendMessage("HideSubtitle");
         DataBundle.NowPlayVideoURLList.Clear();
         DataBundle.NowVideoURL = url;
         DataBundle.NowVideoName = name;
