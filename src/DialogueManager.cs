@@ -2,7 +2,8 @@
  * Subtitles of the playing video. When a new video plays it looks for the subtitle file beside it
  * (the video's path or URL with the .srt extension) and reads it in the chosen encoding
  * (DataBundle.SubtitleEncode: 0 UTF-8, 1 EUC-KR, 2 UTF-16). While it plays, the line for the playback
- * position shows in MovieJSON.SubtitleText and, for the 2D panel, DataBundle.m_captionString.
+ * position shows in MovieJSON.SubtitleText and, for the 2D panel, DataBundle.m_captionString; when
+ * no video plays, no line shows.
  * SettingSubtitle is told when a subtitle exists.
  */
 using System;
@@ -134,22 +135,22 @@ public class DialogueManager : MonoBehaviour
 
     void Update()
     {
-        if (!DataBundle.isVideoPlay)
-        {
-            return;
-        }
-        if (DataBundle.NowVideoURL != loadedURL)
-        {
-            ReLoadSubtitle();
-        }
-        int position = VideoMediaPlayer.instance.VideoMedia.GetSeekPosition();
+        // No video plays: no line is left shown.
         string line = string.Empty;
-        foreach (Cue cue in cues)
+        if (DataBundle.isVideoPlay)
         {
-            if (position >= cue.start && position < cue.end)
+            if (DataBundle.NowVideoURL != loadedURL)
             {
-                line = cue.text;
-                break;
+                ReLoadSubtitle();
+            }
+            int position = VideoMediaPlayer.instance.VideoMedia.GetSeekPosition();
+            foreach (Cue cue in cues)
+            {
+                if (position >= cue.start && position < cue.end)
+                {
+                    line = cue.text;
+                    break;
+                }
             }
         }
         DataBundle.m_captionString = line;
