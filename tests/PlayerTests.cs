@@ -162,6 +162,7 @@ public class PlayerTests : PlayerTest
     public void SubtitlesShowTheLineForThePositionInTheChosenEncoding()
     {
         File.WriteAllText(Path.Combine(host.VideoFolder, "walk.srt"), "1\n00:00:00,000 --> 00:00:30,000\n산책 자막\n");
+        Video("zoo.mp4");
         PlayPhoneVideo("walk.mp4");
         Assert.True(Until(() => Driver.Text("SubtitleText") == "산책 자막"));
         Assert.True(DialogueManager.isSubtitleExist);
@@ -173,7 +174,19 @@ public class PlayerTests : PlayerTest
         Driver.Gaze("Encode1");
         Assert.True(Until(() => Driver.Text("SubtitleText") == "다른 자막"));
         Driver.Gaze("SubtitleOnOff");
-        Assert.NotEqual(Vector3.zero, MovieJSON.SubtitleText.transform.localScale);
+        Driver.Gaze("CloseX");
+        Assert.True(Driver.Shown("SubtitleText") && !Driver.Shown("SubtitleBundle"));
+        Assert.Equal("다른 자막", Driver.Text("SubtitleText"));
+
+        Driver.Gaze("LookList");
+        Assert.Equal((string.Empty, string.Empty), (Driver.Text("SubtitleText"), DataBundle.m_captionString));
+        PlayBox(2);
+        Assert.True(Until(() => Player.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING && !VideoMediaPlayer.isunLoading));
+        Assert.Equal("zoo", DataBundle.NowVideoName);
+        Driver.Gaze("VMenuButton");
+        Driver.Gaze("SettingSubtitle");
+        Assert.False(Driver.Shown("SubtitleBundle"));
+        Assert.Equal(string.Empty, Driver.Text("SubtitleText"));
     }
 
     [Fact]
