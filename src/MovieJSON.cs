@@ -370,12 +370,12 @@ public class MovieJSON : MonoBehaviour
             CallPageDownGroup();
     }
 
-    /// <summary>Downloads the listed online item into the download folder, its progress on the Down panel.</summary>
-    public void Downloading(int vv_idx)
+    /// <summary>Downloads the listed online file (a series' files share its vv_idx) into the download folder, its progress on the Down panel.</summary>
+    public void Downloading(int vv_idx, int vf_idx)
     {
         if (MovieDownloading != DownloadStat.Ready)
             return;
-        ListItem item = items.FirstOrDefault(i => i.vv_idx == vv_idx);
+        ListItem item = items.FirstOrDefault(i => i.vv_idx == vv_idx && i.vf_idx == vf_idx);
         if (item == null)
             return;
         downloadItem = item;

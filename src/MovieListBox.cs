@@ -401,7 +401,7 @@ public class MovieListBox : MonoBehaviour
 	
 	void OnDownMovie()
 	{
-		movieJson.Downloading(vv_idx);
+		movieJson.Downloading(vv_idx, vf_idx);
 		bDownload = false;
 	}
 	
