@@ -71,6 +71,7 @@ public class Category : MonoBehaviour {
 				//Search CallMovies
 				if(DataBundle.DataType == EDataType.ONLINE){
 					DataBundle.NowMain = EMain.OnlineVideo;//Main
+					OnlineBundle.instance.SerieseBundle.SetOnlineSeries(false);
 					// Paging restarts at zero before the URL reads dataIndex.
 					DataBundle.dataIndex = 0;
 					
