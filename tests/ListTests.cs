@@ -83,6 +83,14 @@ public class ListTests : PlayerTest
         Assert.True(Until(() => BoxName(2) == "드라마 시리즈"));
         Assert.False(Driver.Find("SeriesBar").activeInHierarchy);
         Assert.Equal(0, DataBundle.VideoType);
+
+        PlayBox(2);
+        Assert.True(Until(() => BoxName(1) == "드라마 1화"));
+        Driver.Gaze("Catagory1");
+        Assert.True(Until(() => BoxName(1) == "바다 여행 360"));
+        Assert.False(Driver.Find("SeriesBar").activeInHierarchy);
+        Driver.Gaze("right");
+        Assert.True(Until(() => Driver.Text("MovieBarText") == "2/2" && BoxName(1) == "롤러코스터 180"));
     }
 
     [Fact]
@@ -99,12 +107,34 @@ public class ListTests : PlayerTest
         Assert.Equal(Path.Combine(host.DownloadFolder, "107_1071.mp4"), new System.Uri(Player.m_strFileName).LocalPath);
         Driver.Gaze("LookList");
 
+        PlayBox(2);
+        Assert.True(Until(() => BoxName(3) == "드라마 3화"));
+        foreach (int n in new[] { 1, 2 })
+        {
+            Driver.Look("MovieListBox" + n);
+            Driver.Gaze("Down" + n);
+            Assert.True(Until(() => MovieJSON.MovieDownloading == DownloadStat.Done));
+            Driver.Gaze("DownCancel");
+        }
+        Driver.Look("MovieListBox3");
+        Driver.Gaze("Down3");
+        Assert.True(Until(() => AlertText != null));
+        Assert.Equal("구매가 필요한 영상입니다.", AlertText);
+        Driver.Gaze("AllObject/Alertbox/alert_ok/Text");
+
         Driver.Gaze("Downloaded");
+        Assert.True(Until(() => BoxName(2) == "드라마 시리즈"));
+        Assert.Equal((true, "롤러코스터 180"), (Box(2).IsSeries, BoxName(1)));
+        PlayBox(2);
+        Assert.True(Until(() => BoxName(2) == "드라마 2화"));
+        Assert.Equal(("드라마 1화", false), (BoxName(1), Box(3).gameObject.activeInHierarchy));
+        Driver.Gaze("SeriesBack");
         Assert.True(Until(() => BoxName(1) == "롤러코스터 180"));
         Driver.Look("MovieListBox1");
         Driver.Gaze("Del1");
         Driver.Gaze("DialogYes");
-        Assert.True(Until(() => !Box(1).gameObject.activeInHierarchy));
+        Assert.True(Until(() => !Box(2).gameObject.activeInHierarchy));
+        Assert.Equal("드라마 시리즈", BoxName(1));
         Assert.False(File.Exists(Path.Combine(host.DownloadFolder, "107_1071.mp4")));
     }
 
