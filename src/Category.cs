@@ -68,10 +68,10 @@ public class Category : MonoBehaviour {
                 // and catagoryStartIndex 10, the index is 12.
                 DataBundle.NowOnlieNum = CategoryNum % MovieJSON.catagoryList + MovieJSON.catagoryStartIndex;//Catagory User
 
+				OnlineBundle.instance.SerieseBundle.SetOnlineSeries(false);
 				//Search CallMovies
 				if(DataBundle.DataType == EDataType.ONLINE){
 					DataBundle.NowMain = EMain.OnlineVideo;//Main
-					OnlineBundle.instance.SerieseBundle.SetOnlineSeries(false);
 					// Paging restarts at zero before the URL reads dataIndex.
 					DataBundle.dataIndex = 0;
 					

@@ -79,6 +79,7 @@ public class OnlineBundle : MonoBehaviour {
         else
         {
             ResetCatagories();
+            SerieseBundle.SetOnlineSeries( false );
 
             if ( DataBundle.DataType == EDataType.ONLINE )
             {
@@ -111,6 +112,7 @@ public class OnlineBundle : MonoBehaviour {
         else
         {
             ResetCatagories();
+            SerieseBundle.SetOnlineSeries( false );
 
             if ( DataBundle.DataType == EDataType.ONLINE )
             {
