@@ -91,6 +91,14 @@ public class ListTests : PlayerTest
         Assert.False(Driver.Find("SeriesBar").activeInHierarchy);
         Driver.Gaze("right");
         Assert.True(Until(() => Driver.Text("MovieBarText") == "2/2" && BoxName(1) == "롤러코스터 180"));
+
+        Driver.Gaze("Catagory2");
+        Assert.True(Until(() => BoxName(2) == "드라마 시리즈"));
+        PlayBox(2);
+        Assert.True(Until(() => BoxName(1) == "드라마 1화"));
+        Driver.Gaze("CatRight");
+        Assert.True(Until(() => BoxName(1) == "축구 하이라이트"));
+        Assert.Equal(("", false, 0), (Driver.Text("SeriesTitle"), Driver.Find("SeriesBar").activeInHierarchy, DataBundle.VideoType));
     }
 
     [Fact]
@@ -130,6 +138,11 @@ public class ListTests : PlayerTest
         Assert.Equal(("드라마 1화", false), (BoxName(1), Box(3).gameObject.activeInHierarchy));
         Driver.Gaze("SeriesBack");
         Assert.True(Until(() => BoxName(1) == "롤러코스터 180"));
+        PlayBox(2);
+        Assert.True(Until(() => BoxName(2) == "드라마 2화"));
+        Driver.Gaze("Catagory3");
+        Assert.True(Until(() => BoxName(2) == "드라마 시리즈"));
+        Assert.False(Driver.Find("SeriesBar").activeInHierarchy);
         Driver.Look("MovieListBox1");
         Driver.Gaze("Del1");
         Driver.Gaze("DialogYes");
