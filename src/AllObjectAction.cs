@@ -178,13 +178,13 @@ public class AllObjectAction : MonoBehaviour {
 			new Vector3(
 				resetTarget.transform.rotation.eulerAngles.x,
 				resetTarget.transform.rotation.eulerAngles.y,
-				base.transform.rotation.z
+				base.transform.rotation.eulerAngles.z
 			)
 		);
 	}
 	// Align the rotation with the reset target and reset the calibration
 	void KnockAction(){
-		base.transform.rotation = Quaternion.Euler (new Vector3 (resetTarget.transform.rotation.eulerAngles.x, resetTarget.transform.rotation.eulerAngles.y, base.transform.rotation.z));
+		base.transform.rotation = Quaternion.Euler (new Vector3 (resetTarget.transform.rotation.eulerAngles.x, resetTarget.transform.rotation.eulerAngles.y, base.transform.rotation.eulerAngles.z));
 	    // Calibration is optional; it is reset only when active, and only after the realignment
 	    // above.
 	    if (Calibration != null && Calibration.activeSelf == true) {

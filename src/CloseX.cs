@@ -58,6 +58,8 @@ using UnityEngine;
                 }
                 if (lookTime >= limitTime)
                 {
+                    lookTime = 0f;
+                    isLookButton = false;
                     OnCloseX();
                 }
                 if (tempColor.a > 0.5f)

@@ -34,8 +34,9 @@ public class DialogBox : MonoBehaviour {
         base.gameObject.SetActive(false);
         if (mCallbackYes != null)
         {
-            mCallbackYes();
+            EyeButton.callback callbackYes = mCallbackYes;
             mCallbackYes = null;
+            callbackYes();
         }
     }
     void onNo()
@@ -47,8 +48,9 @@ public class DialogBox : MonoBehaviour {
         base.gameObject.SetActive(false);
         if (mCallbackNo != null)
         {
-            mCallbackNo();
+            EyeButton.callback callbackNo = mCallbackNo;
             mCallbackNo = null;
+            callbackNo();
         }
     }
 

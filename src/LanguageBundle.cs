@@ -88,7 +88,7 @@ public class LanguageBundle : MonoBehaviour {
 		else
 		{
 			Login.transform.localScale = Vector3.zero;
-			Lan.transform.localPosition = DefaultPoint;
+			Login.transform.localPosition = DefaultPoint;
 		}
 
 		Version.text = Application.version;

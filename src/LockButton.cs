@@ -71,17 +71,18 @@ public class LockButton : MonoBehaviour {
                 //For Lock Screen 180 -> 360
 				if(DataBundle.LockType.Contains("BIG")){
 					// The LockType tests look for substrings in order and the first match wins.
-					// "Intent2d" is tested before "Intent" because any Intent2d value also
-					// contains "Intent". A value matching none of them shows Main and Online.
+					// "OnlineExit" is tested before "Online", and "Intent2d" before "Intent", because
+					// any such value also contains the shorter one. A value matching none of them
+					// shows Main and Online.
 					Control.SendMessage("PlayVRBig");
-					
-				}else if(DataBundle.LockType.Contains("Online")){
-					
-					Control.SendMessage("PlayOnlineVideo");
 					
 				}else if(DataBundle.LockType.Contains("OnlineExit")){
 					
 					Control.SendMessage("PlayOnlineVideoExit");
+					
+				}else if(DataBundle.LockType.Contains("Online")){
+					
+					Control.SendMessage("PlayOnlineVideo");
 					
 				}else if(DataBundle.LockType.Contains("Local")){
 					Control.SendMessage("PlayLocalVideo");

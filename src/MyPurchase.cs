@@ -49,6 +49,9 @@ public class MyPurchase : MonoBehaviour {
 
 			if ( lookTime >= limitTime )
 			{
+				lookTime = 0.0f;
+				isLookButton = false;
+
                 if ( DataBundle.isNonNetwork( false ) )
                 {
                     return;
@@ -78,8 +81,6 @@ public class MyPurchase : MonoBehaviour {
                 
 				GameObject.Find( "soundclick" ).GetComponent<AudioSource>().Play();
 				
-				lookTime = 0.0f;
-				isLookButton = false;
 				tempColor.a = 1.0f;
 				tempColor = DataBundle.focusColor;
 

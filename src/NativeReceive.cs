@@ -525,7 +525,7 @@ public class NativeReceive : MonoBehaviour
             if (t_str.Length > 4)
             {
                 int catId = FindCategory(t_str[4]);
-                MovieJSON.catagoryStartIndex = catId / MovieJSON.catagoryList;
+                MovieJSON.catagoryStartIndex = catId / MovieJSON.catagoryList * MovieJSON.catagoryList;
                 int catIndex = catId % MovieJSON.catagoryList;
                 OnlineBundle.ResetCatagories();
 
@@ -546,7 +546,6 @@ public class NativeReceive : MonoBehaviour
             Control.SendMessage("ShowObject", "Online");
             Control.SendMessage("ShowObject", "Movie");
             DataBundle.NowMain = EMain.OnlineVideo;
-            DataBundle.NowOnlieNum = 0;
             DataBundle.NowMyNum = EMypage.None;
             DataBundle.dataIndex = 0;
         }
@@ -668,6 +667,12 @@ public class NativeReceive : MonoBehaviour
                 VideoMediaPlayer.instance.SetAlertPopup(true, "Error!\nPlease Retry!", GoToMenu);
             }
         }
+        else
+        {
+            Controlpoint.GetComponent<Renderer>().material.color = Color.white;
+            VideoMediaPlayer.instance.SetAlertPopup(true, "Error!\nPlease Retry!", GoToMenu);
+        }
+        www.Dispose();
     }
     void GoToMenu()
     {

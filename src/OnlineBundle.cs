@@ -168,7 +168,7 @@ public class OnlineBundle : MonoBehaviour {
         instance.isRight = false;
         instance.isLeft = false;
 
-        if ( MovieJSON.catagoryStartIndex < MovieJSON.catagoryList && MovieJSON.catagoryCount > MovieJSON.catagoryList )
+        if ( MovieJSON.catagoryStartIndex + MovieJSON.catagoryList < MovieJSON.catagoryCount )
         {
             VideoMediaPlayer.instance.SpriteSetting( "img_96", instance.Right );
             instance.isRight = true;

@@ -39,6 +39,7 @@ using UnityEngine.UI;
 
         void OnEnd()
         {
+            DisplayTime = 0;
             ButtonShowUI.SetActive(false);
             DisplayBox.SetActive(false);
             EndUI.SetActive(true);
@@ -263,8 +264,8 @@ using UnityEngine.UI;
             if (DataBundle.bCameraControl)
             {
                 DraggingTime = 0.3f;
-                _angleX = 0;
-                _angleY = 0;
+                _angleX = _angleXT;
+                _angleY = _angleYT;
             }
         }
 
@@ -307,7 +308,7 @@ using UnityEngine.UI;
                 DraggingTime = 0;
                 _angleXT= _angleX;
                 _angleYT = _angleY;
-                _postionz = Camera.main.transform.position.z;
+                _postionz = Vector3.Dot(Camera.main.transform.position, Camera.main.transform.forward);
             }
         }
         public void OnEndClickList()

@@ -54,8 +54,8 @@ public class ScaleBar : MonoBehaviour
                 // coordinates are compared directly, so both are read in the same parent space.
                 scaleTarget.transform.localPosition = new Vector3(scaleTarget.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z);
                 // Maps the marker's x onto the bar: left edge 0, centre 0.5, right edge 1. A hit
-                // past either edge gives a value outside 0 to 1, which passes on unchanged.
-                nowPercent = (scaleTarget.transform.localPosition.x - this.transform.localPosition.x + this.transform.localScale.x/2) / this.transform.localScale.x;
+                // past either edge counts as that edge.
+                nowPercent = Mathf.Clamp((scaleTarget.transform.localPosition.x - this.transform.localPosition.x + this.transform.localScale.x/2) / this.transform.localScale.x, 0f, 1f);
                 nowscale = this.transform.localScale.x * nowPercent;
                 scaleNowBar.transform.localScale = new Vector3(nowscale, this.transform.localScale.y + 0.02f, this.transform.localScale.z);
                 scaleNowBar.transform.localPosition = new Vector3(this.transform.localPosition.x - this.transform.localScale.x / 2 + nowscale / 2, this.transform.localPosition.y, this.transform.localPosition.z);

@@ -233,6 +233,8 @@ public class TopRight : MonoBehaviour {
         }
 
         sameRatio = same*100/(same + notSame);
+        same = 0;
+        notSame = 0;
 
 
                 for ( int i = 0 ; i < h ; i++ )

@@ -146,7 +146,7 @@ public class VTargetButton : MonoBehaviour {
 		yield return null;
 		
 		bool bSuccess = false;
-		while (true)
+		while (fNowDelay <= fLimitDelay)
 		{
 			fNowDelay += Time.deltaTime;
 			if (m_ComMediaPlayerCtrl.GetDuration() == 0)
@@ -187,7 +187,7 @@ public class VTargetButton : MonoBehaviour {
 			
 			float fNowDelay2 = 0f;
 			float fLimitDelay2 = (bLocalFile ? 1 : 3);
-			while (true)
+			while (fNowDelay2 < fLimitDelay2)
 			{
 				fNowDelay2 += Time.deltaTime;
 				

@@ -440,6 +440,7 @@ public class VideoMediaPlayer : MonoBehaviour
 
     public void SetAlertPopup(bool isActive, string message, EyeButton.callback delegateCB = null)
     {
+        CancelInvoke("HideToast");
         m_ComStickState.ShowPopup(isActive);
         AlertBox.gameObject.SetActive(isActive);
         if (isActive)

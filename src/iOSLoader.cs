@@ -23,8 +23,8 @@ public class iOSLoader : MonoBehaviour {
     public int tag;
     public bool bLoading;
     /// <summary>
-    /// Maps tags to loaders. A tag is never re-registered, so its callbacks always go to the first
-    /// loader that requested with it.
+    /// Maps tags to loaders. Each request registers its loader under its tag, so the callbacks go to
+    /// the loader that requested with it last.
     /// </summary>
     static Dictionary<int,iOSLoader> m_pool = new Dictionary<int, iOSLoader>();
     [DllImport ("__Internal")] 
@@ -35,10 +35,7 @@ public class iOSLoader : MonoBehaviour {
     
     public void Request(EIOSLOADER tag, int startIndex, int count)
     {
-        if (!m_pool.ContainsKey((int)tag))
-        {
-            m_pool.Add((int)tag,this);
-        }
+        m_pool[(int)tag] = this;
 
         this.bLoading = true;
         info.Clear();
@@ -48,10 +45,7 @@ public class iOSLoader : MonoBehaviour {
     }
     public void Request(EIOSLOADER tag, int startIndex, int count, string key, int vv_idx = 0)
     {
-        if (!m_pool.ContainsKey((int)tag))
-        {
-            m_pool.Add((int)tag, this);
-        }
+        m_pool[(int)tag] = this;
 
         this.bLoading = true;
         info.Clear();

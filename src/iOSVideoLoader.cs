@@ -116,6 +116,7 @@ public class iOSVideoLoader : MonoBehaviour
 			// into them.
 			info = new VIDEO_INFO[numberOfVideos];
 			originalPaths = new string[numberOfVideos];
+			indexs = new int[7];
             
             for(index=0; index<numberOfVideos; index++) {
                 info[index] = new VIDEO_INFO();

@@ -39,12 +39,12 @@ public class RuleTests : PlayerTest
             DataBundle.LockType = type;
             Driver.Gaze("LockButton");
         }
-        foreach (var (type, message) in new[] { ("Intent2dX", "PlayIntent2dVideo"), ("LocalVR", "PlayLocalVideo") })
+        foreach (var (type, message) in new[] { ("Intent2dX", "PlayIntent2dVideo"), ("LocalVR", "PlayLocalVideo"), ("OnlineExit", "PlayOnlineVideoExit") })
         {
             UnlockAs(type);
             Assert.Contains(Engine.LogLines, l => l.StartsWith($"SendMessage {message} has no receiver"));
         }
-        UnlockAs("OnlineExit");
+        UnlockAs("Online");
         Assert.True(Until(() => Host.Server.Requests.Contains("/vrapp/unity/onevideo?vv_idx=2")));
         UnlockAs("other");
         Assert.True(Driver.Shown("MainPage") && Driver.Shown("OnlineBundle"));

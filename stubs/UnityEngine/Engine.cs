@@ -164,6 +164,7 @@ namespace UnityEngine
         }
 
         internal static void Later(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, time + delay));
+        internal static void CancelLater(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
 
         internal sealed class Routine
         {

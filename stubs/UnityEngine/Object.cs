@@ -138,6 +138,7 @@ namespace UnityEngine
         internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
 
         public void Invoke(string methodName, float time) => Engine.Later(this, methodName, time);
+        public void CancelInvoke(string methodName) => Engine.CancelLater(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
