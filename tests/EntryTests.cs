@@ -80,6 +80,27 @@ public class EntryTests : PlayerTest
         Driver.Send("PlayOnlineVideo");
         Assert.True(Until(() => DataBundle.isVideoPlay && Player.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING));
         Assert.Equal(("콘서트 LR", "Plane", "LR"), (DataBundle.NowVideoName, DataBundle.VideoMesh, OutputControl.nowState));
+
+        // a build whose version is not in the hundreds starts on the online list, at the category given;
+        // the sixth category is the second of page two
+        Unlock(3);
+        ListShown();
+        DataBundle.NativeData = "vr,user1,102,0,0005";
+        DataBundle.Version = 200;
+        try { Driver.Send("PlayOnlineVideo"); }
+        finally { DataBundle.Version = 100; }
+        Assert.True(Until(() => DataBundle.isVideoPlay));
+        Assert.Equal((5, "게임"), (DataBundle.NowOnlieNum, Driver.Text("Catagory2")));
+
+        // the server cannot be reached: the proxy refuses to open a secure connection
+        string server = DataBundle.JvrUrl;
+        DataBundle.JvrUrl = "https://m.vrportal.example/vrapp/unity";
+        try
+        {
+            Driver.Send("PlayOnlineVideo");
+            Assert.True(Until(() => AlertText == "Error!\nPlease Retry!"));
+        }
+        finally { DataBundle.JvrUrl = server; }
     }
 
     [Fact]

@@ -50,8 +50,12 @@ public class ListTests : PlayerTest
         OpenPurchases();
         Assert.Equal("전체|영화|음악|여행", Categories);
         Driver.Gaze("CatRight");
-        Assert.Equal("스포츠|게임", Categories);
+        Assert.Equal("스포츠|게임|다큐|교육", Categories);
         Assert.True(Until(() => BoxName(1) == "축구 하이라이트"));
+        Driver.Gaze("CatRight");
+        Assert.Equal("키즈", Categories);
+        Assert.False(Driver.Find("CatRight").activeInHierarchy);
+        Driver.Gaze("CatLeft");
         Driver.Gaze("CatLeft");
         Driver.Gaze("Catagory3");
         Assert.True(Until(() => BoxName(1) == "콘서트 LR"));
@@ -63,9 +67,14 @@ public class ListTests : PlayerTest
     {
         Unlock();
         DataBundle.UserID = "0";
-        Driver.Gaze("OnlineVideo");
+        Driver.Look("OnlineVideo");
+        Engine.Step(1f);
         Assert.Equal("로그인이 필요합니다.\n로그인 하시겠습니까?", Driver.Text("DialogText1"));
-        Driver.Gaze("DialogNo");
+        Driver.Also("DialogNo");
+        Engine.Step(1f);
+        Assert.False(Driver.Find("DialogBox").activeInHierarchy);
+        Driver.Leave();
+        Driver.Leave();
         Application.internetReachability = NetworkReachability.NotReachable;
         Driver.Gaze("OnlineVideo");
         Assert.Equal("네트워크에 연결되어 있지 않습니다.", AlertText);

@@ -162,6 +162,10 @@ public class PartsTests : PlayerTest
         Assert.True(Until(() => done));
         Assert.Equal(new[] { "a", "b" }, loader.info.Select(i => i.name));
         Assert.Equal(("00:00:03", "0"), (loader.info[1].time, loader.info[1].drm));
+        done = false;
+        loader.LoadLocalVideos();
+        Assert.True(Until(() => done));
+        Assert.Equal(new[] { "a", "b" }, loader.info.Select(i => i.name));
 
         var pager = new GameObject("pager").AddComponent<iOSLoader>();
         var names = new System.Collections.Generic.List<string>();
@@ -172,6 +176,12 @@ public class PartsTests : PlayerTest
         Assert.True(Until(() => finished));
         Assert.Equal(new[] { "b" }, names);
         Assert.Equal(2, pager.numberOfVideos);
+        var pager2 = new GameObject("pager2").AddComponent<iOSLoader>();
+        bool finished2 = false;
+        pager2.Finish += () => finished2 = true;
+        pager2.Request(EIOSLOADER.VIDEO, 0, 5);
+        Assert.True(Until(() => finished2));
+        Assert.Equal(2, pager2.numberOfVideos);
 
         var bright = new iOS_BrightCtl();
         bright.ChangeBright(0.8f);

@@ -40,6 +40,12 @@ public class PlayerTests : PlayerTest
         Driver.Find("Head").transform.LookAt(Driver.Find("Bar").transform.position + new Vector3(2.5f, 0, 0));
         Engine.Step(3f);
         Assert.InRange(Player.GetSeekPosition(), 14000, 16000);
+        // a glance at the middle and back to the same point: the seek lands where the video is
+        Driver.Find("Head").transform.LookAt(Driver.Find("Bar").transform.position);
+        Engine.Step(0.6f);
+        Driver.Find("Head").transform.LookAt(Driver.Find("Bar").transform.position + new Vector3(2.5f, 0, 0));
+        Engine.Step(4f);
+        Assert.False(Driver.Find("TargetButton").GetComponent<VTargetButton>().IS_LOADING_FOR_SEEKTO);
         Driver.Leave();
         Driver.Gaze("Play");
         Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, State);
@@ -208,6 +214,31 @@ public class PlayerTests : PlayerTest
         Driver.Click("PanelPlayerMain", "OnClickButtonX");
         Engine.Step(0.5f);
         Assert.Contains("KR", NativeInterface.Received);
+    }
+
+    [Fact]
+    public void TwoDModeDragsTurnTheViewOnFromWhereTheLastTurnLeftIt()
+    {
+        PlayPhoneVideo("walk.mp4");
+        Driver.Gaze("VMenuButton");
+        Driver.Gaze("SettingScreen");
+        Driver.Gaze("Screen360");
+        Driver.Gaze("Setting2d");
+        Driver.Gaze("DialogYes");
+        Engine.Step(0.5f);
+        void Drag(float dx, float seconds)
+        {
+            Input.mousePosition = new Vector3(500, 500, 0);
+            Driver.Click("PanelPlayerMain", "OnDragBegin");
+            Input.mousePosition = new Vector3(500 + dx, 500, 0);
+            Engine.Step(seconds);
+            Driver.Click("PanelPlayerMain", "OnDraging");
+            Driver.Click("PanelPlayerMain", "OnDragEnd");
+        }
+        Drag(192, 0.4f); // a tenth of the screen's width turns the view by 36 degrees
+        Drag(0, 0f);     // a tap, too short to turn it
+        Drag(96, 0.4f);
+        Assert.Equal(360f - 54f, Camera.main.transform.eulerAngles.y, 1);
     }
 
     [Fact]

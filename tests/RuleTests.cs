@@ -130,13 +130,18 @@ public class RuleTests : PlayerTest
         Assert.InRange(view.eulerAngles.y, 29.9f, 30.1f);
     }
 
+    const string Noise = "nullsrc=size=320x176:rate=1,geq=random(1)*255:128:128";
+    /// <summary>Blocks of red and green noise, 5 pixels wide, over blue sky and dark ground.</summary>
+    const string Blocks = "nullsrc=size=34x176:rate=1,format=rgb24,geq=r='random(1)*255':g='random(2)*255':b='if(lt(Y,88),255,0)',scale=170x176:flags=neighbor";
+
     [Theory]
-    [InlineData("vstack", "DU", "Half")]
-    [InlineData("plain", "Normal", "Plane")]
-    public void AutoVRTellsTheLayoutFromTheFrame(string layout, string output, string mesh)
+    [InlineData(Noise, "split[a][b];[a][b]vstack", "DU", "Half")]
+    [InlineData(Noise, null, "Normal", "Plane")]
+    // side by side, the right view 4 pixels over from the left: the views agree on about a quarter of the frame
+    [InlineData(Blocks, "split[a][b];[a]crop=160:176:0:0[l];[b]crop=160:176:4:0[r];[l][r]hstack", "LR", "Half")]
+    public void AutoVRTellsTheLayoutFromTheFrame(string source, string filter, string output, string mesh)
     {
-        Video("frame.mp4", 20, filter: layout == "plain" ? null : "split[a][b];[a][b]" + layout,
-            source: "nullsrc=size=320x176:rate=1,geq=random(1)*255:128:128");
+        Video("frame.mp4", 20, filter: filter, source: source);
         Unlock();
         ListShown();
         PlayBox(1);
