@@ -117,7 +117,7 @@ public class ListTests : PlayerTest
         Driver.Look("MovieListBox1");
         Driver.Gaze("Down1");
         Assert.True(Driver.Shown("DownBundle"));
-        Assert.True(Until(() => MovieJSON.MovieDownloading == DownloadStat.Done));
+        Assert.True(Downloaded());
         Assert.Equal("롤러코스터 180\n100%", Driver.Text("DownText"));
         Driver.Gaze("DownPlay");
         Assert.True(Until(() => Player.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING));
@@ -130,7 +130,7 @@ public class ListTests : PlayerTest
         {
             Driver.Look("MovieListBox" + n);
             Driver.Gaze("Down" + n);
-            Assert.True(Until(() => MovieJSON.MovieDownloading == DownloadStat.Done));
+            Assert.True(Downloaded());
             Driver.Gaze("DownCancel");
         }
         Driver.Look("MovieListBox3");
@@ -194,7 +194,7 @@ public class ListTests : PlayerTest
         OpenPurchases("Catagory2");
         Driver.Look("MovieListBox3");
         Driver.Gaze("Down3");
-        Assert.True(Until(() => MovieJSON.MovieDownloading == DownloadStat.Done));
+        Assert.True(Downloaded());
         Driver.Gaze("DownCancel");
         Driver.Gaze("Downloaded");
         Assert.True(Until(() => BoxName(1) == "보호된 영화"));

@@ -39,6 +39,9 @@ public abstract class PlayerTest
 
     protected static bool Until(Func<bool> condition, float seconds = 15f) => Engine.StepUntil(condition, seconds);
 
+    /// <summary>Waits until the download is done; it runs on a thread of its own, so real time passes with each frame.</summary>
+    protected static bool Downloaded() => Until(() => { System.Threading.Thread.Sleep(5); return MovieJSON.MovieDownloading == DownloadStat.Done; });
+
     protected string Video(string name, int seconds = 20, string size = "320x180", string filter = null, string source = null) =>
         Host.MakeVideo(Path.Combine(host.VideoFolder, name), seconds, size, filter, source);
 
