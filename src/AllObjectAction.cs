@@ -99,7 +99,6 @@ public class AllObjectAction : MonoBehaviour {
 		//保存している前回の値を引く事で、向きを算出
 		float degreeX = prevValueY - SensorPluginManager.y;
 		float degreeY = prevValueX - SensorPluginManager.x;
-		float degreeZ = prevValueZ - SensorPluginManager.z;
 
 		prevValueX = SensorPluginManager.x;
 		prevValueY = SensorPluginManager.y;

@@ -16,8 +16,8 @@ public class CenterBTN : MonoBehaviour
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, false);
 
         Color[] rpixels = result.GetPixels(0);
-        float incX = (1.0f / (float)targetWidth);
-        float incY = (1.0f / (float)targetHeight);
+        float incX = (1.0f / targetWidth);
+        float incY = (1.0f / targetHeight);
         for (int px = 0; px < rpixels.Length; px++)
         {
             rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth),

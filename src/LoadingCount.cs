@@ -34,8 +34,6 @@ public class LoadingCount : MonoBehaviour {
 			if(timer < 0 ){
 				timer = 0;
 			}
-			
-			int tt = (int) timer;
 
 			if(timer <= 0){
 				LoadingImage.SetActive(false);
@@ -56,7 +54,6 @@ public class LoadingCount : MonoBehaviour {
 		timer = atimer;
 		LoadingImage.SetActive(true);
 		number.gameObject.SetActive(true);
-        int tt = (int)timer;
         number.text = string.Empty + message;
         // While LoadingAim shows its loading text, only the spinner stays visible.
         if (LoadingAim.bLoading) { number.gameObject.SetActive(false); }
@@ -68,7 +65,6 @@ public class LoadingCount : MonoBehaviour {
         timer = atimer;
         LoadingImage.SetActive(true);
         number.gameObject.SetActive(true);
-        int tt = (int)timer;
         number.text = string.Empty + message;
         if (LoadingAim.bLoading) { number.gameObject.SetActive(false); }
     }

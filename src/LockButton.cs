@@ -114,8 +114,8 @@ public class LockButton : MonoBehaviour {
 				
 				
 				//Load Json Movie List
-				if((int)DataBundle.UnityIntent == 0 || DataBundle.UnityIntent == EStart.Menu){
-					// A menu start, or an intent value of 0, loads the movie list here at once.
+				if(DataBundle.UnityIntent == EStart.NONE || DataBundle.UnityIntent == EStart.Menu){
+					// A menu start, or no start set, loads the movie list here at once.
 					// Any other start stores LoadingFirstLocalList in afterPlayMovie so that the
 					// list loads from that callback, unless a callback is already set.
 					GameObject.Find ("Control").SendMessage ("LoadMediaMovies");

@@ -115,10 +115,10 @@ using UnityEngine.UI;
             int temp = value;
             temp = temp / 1000;
             int sec = temp % 60;
-            int minute = (int)temp / (int)60;
+            int minute = temp / 60;
 
-            int hour = minute / (int)60;
-            minute = (int)minute % (int)60;
+            int hour = minute / 60;
+            minute = minute % 60;
 
             string tempString = string.Empty;
             string tempString2 = string.Empty;

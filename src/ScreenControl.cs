@@ -45,9 +45,9 @@ public class ScreenControl : MonoBehaviour
     }
     public void ScreenScaleChange()
     {
-        // In mode 0 with rate 3, the size is the video's own size times the zoom. A zero size
-        // leaves the screens as they were.
-        if (DataBundle.m_eScreenMode == 0 && NowXYRate == 3)
+        // On the flat screen with rate 3, the size is the video's own size times the zoom. A zero
+        // size leaves the screens as they were.
+        if (DataBundle.m_eScreenMode == EScreen.PLANE && NowXYRate == 3)
         {
             Vector2 OriScale = VideoMediaPlayer.instance.GetVideoOriScale();
             if (OriScale != Vector2.zero)

@@ -141,11 +141,10 @@ public class TopRight : MonoBehaviour {
         EScreen screen = EScreen.PLANE;
         EScreenSet set = EScreenSet.ONE;
 
-        var pixelTex = texture;
-        var pixs = pixelTex.GetPixels();
+        var pixs = texture.GetPixels();
         
-        int w = pixelTex.width;
-        int h = pixelTex.height;
+        int w = texture.width;
+        int h = texture.height;
         
         float perRatio = 0.1f;
 

@@ -155,7 +155,7 @@ public class VTargetButton : MonoBehaviour {
 				continue;
 			}
 			else if (m_ComMediaPlayerCtrl.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR
-			|| (int)m_ComMediaPlayerCtrl.GetCurrentState() == 0)
+			|| m_ComMediaPlayerCtrl.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY)
 			{
 				bSuccess = false; break;
 			}

@@ -650,7 +650,7 @@ public class VideoMediaPlayer : MonoBehaviour
 
     private void Start()
     {
-        m_ComStickState = FindObjectOfType<csStickState>() as csStickState;
+        m_ComStickState = FindObjectOfType<csStickState>();
 
         isFirstFrame = false;
         this.VideoMedia.OnVideoFirstFrameReady += OnFirstFrameReady;
@@ -807,14 +807,14 @@ public class VideoMediaPlayer : MonoBehaviour
         if (bVRMode == false)
         {
             GoPanelPlayerMain.SetActive(true);
-            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>() as PanelPlayerMain;
+            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>();
             panel.Show();
 
             GameObject.Find("AllObject").SendMessage("allReset");
         }
         else
         {
-            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>() as PanelPlayerMain;
+            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>();
             panel.Hide();
 
             GoPanelPlayerMain.SetActive(false);
@@ -847,7 +847,7 @@ public class VideoMediaPlayer : MonoBehaviour
     {
         if (GoPanelPlayerMain.activeSelf)
         {
-            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>() as PanelPlayerMain;
+            PanelPlayerMain panel = GoPanelPlayerMain.GetComponent<PanelPlayerMain>();
             panel.Hide();
 
             GoPanelPlayerMain.SetActive(false);

@@ -20,7 +20,7 @@ public class csScreenRateOriginal : MonoBehaviour
 			if (m_ESKind != DataBundle.m_eScreenMode)
 			{
 				m_ESKind = DataBundle.m_eScreenMode;
-				this.GetComponent<TextMesh>().text = ((int)m_ESKind == 0) ? "Original" : "2.35:1";
+				this.GetComponent<TextMesh>().text = (m_ESKind == EScreen.PLANE) ? "Original" : "2.35:1";
 			}
 		}
 	}
