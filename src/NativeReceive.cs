@@ -438,8 +438,8 @@ public class NativeReceive : MonoBehaviour
             int tc_idx = int.Parse(t_str[4]);
             int tr_idx = int.Parse(t_str[5]);
 
-            MovieJSON a = MovieJSON.FindObjectOfType<MovieJSON>();
-            a.CheckContent(0, tc_idx, tr_idx, OnPlay2D, OnPlay2DFail);
+            MovieJSON movieJson = MovieJSON.FindObjectOfType<MovieJSON>();
+            movieJson.CheckContent(0, tc_idx, tr_idx, OnPlay2D, OnPlay2DFail);
         }
         else
         {
@@ -760,8 +760,8 @@ public class NativeReceive : MonoBehaviour
         DataBundle.isSubtitleOn = false;
         MovieJSON.SubtitleText.transform.localScale = new Vector3(0f, 0f, 0f);
         VideoMediaPlayer.instance.SpriteSetting("icon_off", GameObject.Find("SubtitleOnOff"));
-        MovieJSON a = MovieJSON.FindObjectOfType<MovieJSON>();
-        a.SetMovieOP("1", "1", false);
+        MovieJSON movieJson = MovieJSON.FindObjectOfType<MovieJSON>();
+        movieJson.SetMovieOP("1", "1", false);
 
         Control.SendMessage("DefaultHideObject", "LoQu");
         Control.SendMessage("DefaultHideObject", "MiQu");
@@ -769,35 +769,35 @@ public class NativeReceive : MonoBehaviour
         Control.SendMessage("DefaultHideObject", "HDQu");
 
         string[] fileURLs = DataBundle.NowVideoURL.Split('/');
-        string fileNA = fileURLs[fileURLs.Length - 1];
+        string fileName = fileURLs[fileURLs.Length - 1];
 
-        if (fileNA.Contains(".mp4"))
+        if (fileName.Contains(".mp4"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".mp4", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".mp4", string.Empty);
         }
-        else if (fileNA.Contains(".mov"))
+        else if (fileName.Contains(".mov"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".mov", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".mov", string.Empty);
         }
-        else if (fileNA.Contains(".wmv"))
+        else if (fileName.Contains(".wmv"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".wmv", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".wmv", string.Empty);
         }
-        else if (fileNA.Contains(".avi"))
+        else if (fileName.Contains(".avi"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".avi", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".avi", string.Empty);
         }
-        else if (fileNA.Contains(".mpeg"))
+        else if (fileName.Contains(".mpeg"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".mpeg", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".mpeg", string.Empty);
         }
-        else if (fileNA.Contains(".mkv"))
+        else if (fileName.Contains(".mkv"))
         {
-            DataBundle.NowVideoName = fileNA.Replace(".mkv", string.Empty);
+            DataBundle.NowVideoName = fileName.Replace(".mkv", string.Empty);
         }
         else
         {
-            DataBundle.NowVideoName = fileNA;
+            DataBundle.NowVideoName = fileName;
         }
 
         if (t_str.Length > 4)

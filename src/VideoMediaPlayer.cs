@@ -196,17 +196,16 @@ public class VideoMediaPlayer : MonoBehaviour
 
     private void loadSprites()
     {
-        Sprite[] Temp = Resources.LoadAll<Sprite>("SettingSprite");
-        for (int i = 0; i < Temp.Length; i++)
+        Sprite[] sprites = Resources.LoadAll<Sprite>("SettingSprite");
+        for (int i = 0; i < sprites.Length; i++)
         {
-            dictSprites.Add(Temp[i].name, Temp[i]);
+            dictSprites.Add(sprites[i].name, sprites[i]);
         }
 
-        GameObject Temporary = GameObject.Find("AllObject");
-        SpriteRenderer[] TemporarytestGet = Temporary.GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < TemporarytestGet.Length; i++)
+        SpriteRenderer[] renderers = GameObject.Find("AllObject").GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < renderers.Length; i++)
         {
-            TemporarytestGet[i].material = defaultMaterial;
+            renderers[i].material = defaultMaterial;
         }
 
 
@@ -686,8 +685,7 @@ public class VideoMediaPlayer : MonoBehaviour
             LanguageFocus = null;
         }       
 
-        GameObject tempMenu1 = GameObject.Find("PhoneVideoAndroid");
-        MenuPhoneList.Add(tempMenu1);
+        MenuPhoneList.Add(GameObject.Find("PhoneVideoAndroid"));
 
         loadSprites();
 
@@ -954,8 +952,8 @@ public class VideoMediaPlayer : MonoBehaviour
 
         if (VBar.islookbar)
         {
-            float tempInt = VideoMedia.GetDuration() * VBar.iSeekpoint;
-            tempTotalSec = (int)tempInt;
+            float seekMs = VideoMedia.GetDuration() * VBar.iSeekpoint;
+            tempTotalSec = (int)seekMs;
             tempTotalSec = tempTotalSec / 1000;
             tempSec = tempTotalSec % 60;
             tempMin = tempTotalSec / 60;
