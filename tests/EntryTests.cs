@@ -1,6 +1,6 @@
 /*
- * Jobs 1 to 3, 10, 11 and 26: start-up, the phone app's entries, unlocking, intent and big entries,
- * and the exits to the phone app.
+ * Start-up, the phone app's entries, unlocking, intent and big entries, and the exits to the phone
+ * app.
  */
 using System.IO;
 using Android;

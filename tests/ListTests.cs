@@ -1,5 +1,5 @@
 /*
- * Jobs 4 to 8: the phone's videos, the online categories and purchases, series, downloads, and
+ * The phone's videos, the online categories and purchases, series, downloads, and
  * playing a list item from each source, with the DRM licence, the purchase and the network checks.
  */
 using System.IO;

@@ -1,6 +1,6 @@
 /*
- * Jobs 22 to 25 and 27 to 30: the settings page outside playback, calibration, the language texts,
- * alerts, dialogs and toasts, the small scene parts, the sensors, the iOS loaders and AsyncExecutor.
+ * The settings page outside playback, calibration, the language texts, alerts, dialogs and toasts,
+ * the small scene parts, the sensors, the iOS loaders and AsyncExecutor.
  */
 using System.Collections;
 using System.IO;

@@ -1,5 +1,5 @@
 /*
- * Jobs 9 and 12 to 21: the player's controls, the settings panel, screen shape and stereo output,
+ * The player's controls, the settings panel, screen shape and stereo output,
  * brightness and volume, screen lock, subtitles, 2D mode, auto VR, reset and align, back to the list.
  */
 using System.IO;

@@ -1,5 +1,5 @@
 /*
- * The rules the jobs rest on: entry data and user id forms, the lock button's LockType order, page
+ * The rules the player rests on: entry data and user id forms, the lock button's LockType order, page
  * arithmetic, the gaze button's dwell and gates, the shake detector, the calibrated range, auto VR on
  * frames of known layouts, line breaking, screen scales, texture offsets, the bars' hit-to-value, and
  * the list's paging and error alerts.
